@@ -1,0 +1,22 @@
+namespace ZaltaLix.Biostatistics
+{
+    /// <summary>
+    /// A <see cref="ChiAlpha">ChiAlpha</see> struct instance holds a
+    /// <see cref="Chi">chi</see> value and an <see cref="Alpha">alpha</see> value.
+    /// </summary>
+    struct ChiAlpha
+    {
+        /// <summary>
+        /// Holds one chi-squared value with its matching alpha.
+        /// </summary>
+        public decimal Chi;
+        public decimal Alpha;
+
+
+        public ChiAlpha(decimal decX, decimal decY)
+        {
+            Chi = decX;
+            Alpha = decY;
+        }
+    }
+}
