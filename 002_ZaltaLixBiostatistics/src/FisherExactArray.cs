@@ -110,9 +110,9 @@ namespace ZaltaLix.Biostatistics
         col[i] = iS[0, i] + iS[1, i];
       }
 
-      // Compute the constant probability.
-      probA = DecMath.Exp(LogFactorial(row[0]) + LogFactorial(row[1]) +
-        LogFactorial(col[0]) + LogFactorial(col[1]) - LogFactorial(n));
+      // Compute the constant probability, kept as a log so that large margins stay in range.
+      probA = LogFactorial(row[0]) + LogFactorial(row[1]) +
+        LogFactorial(col[0]) + LogFactorial(col[1]) - LogFactorial(n);
 
       decimal prob0 = .0M;
       prob = .0M;
@@ -120,8 +120,8 @@ namespace ZaltaLix.Biostatistics
       // the table itself, and all these terms are summed.
       for (i = 0; i <= iS[0, 0]; i++)
       {
-        prob = probA / DecMath.Exp(LogFactorial(iS[0, 0] - i) + LogFactorial(iS[0, 1] + i) +
-          LogFactorial(iS[1, 0] + i) + LogFactorial(iS[1, 1] - i));
+        prob = DecMath.Exp(probA - (LogFactorial(iS[0, 0] - i) + LogFactorial(iS[0, 1] + i) +
+          LogFactorial(iS[1, 0] + i) + LogFactorial(iS[1, 1] - i)));
         if (i == 0)
           prob0 = prob;
         ss += prob;
@@ -137,8 +137,8 @@ namespace ZaltaLix.Biostatistics
       // adding only those no more likely than it.
       while (i != 0 && prob <= prob0)
       {
-        prob = probA / DecMath.Exp(LogFactorial(iS[0, 0] + i) + LogFactorial(iS[0, 1] - i) +
-          LogFactorial(iS[1, 0] - i) + LogFactorial(iS[1, 1] + i));
+        prob = DecMath.Exp(probA - (LogFactorial(iS[0, 0] + i) + LogFactorial(iS[0, 1] - i) +
+          LogFactorial(iS[1, 0] - i) + LogFactorial(iS[1, 1] + i)));
         if (prob <= prob0)
           ss += prob;
         i--;

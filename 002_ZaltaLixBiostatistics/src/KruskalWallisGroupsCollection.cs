@@ -43,6 +43,9 @@ namespace ZaltaLix.Biostatistics
       public KruskalWallisGroupsCollection(List<Group> groups)
          : base(groups)
          {
+         // As in Add, the statistic is computed once there are two groups.
+         if (k() > 1)
+            Initialize();
          }
 
       /// <summary>

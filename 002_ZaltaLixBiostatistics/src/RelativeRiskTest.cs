@@ -63,7 +63,7 @@ namespace ZaltaLix.Biostatistics
                 }
             }
 
-            public int C
+            public int B
             {
                 get { return this.iB; }
                 set {
@@ -75,7 +75,7 @@ namespace ZaltaLix.Biostatistics
                 }
             }
 
-            public int B
+            public int C
             {
                 get { return this.iC; }
                 set {
