@@ -280,7 +280,7 @@ namespace ZaltaLix.Biostatistics.WindowsForms
                         {
                             collection.Add(group);
                         }
-                        catch (InvalidOperationException)
+                        catch (Exception)
                         {
                             System.Windows.Forms.MessageBox.Show("Groups in a Paired t-Test must have an equal number of elements.", "SpreadsheetForm Error", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
                             return; 

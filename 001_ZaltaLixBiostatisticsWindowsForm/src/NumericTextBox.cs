@@ -6,6 +6,10 @@ using ZaltaLix.Biostatistics;
 
 namespace ZaltaLix.Biostatistics.WindowsForms
 {
+	//	Called by a cell on each key down, before the cell's own handling; the sheet moves between
+	//	its cells here.
+	public delegate void KeyDownHandlerDelegate(NumericTextBox tbNumeric, KeyEventArgs e);
+
 	//	NumericTextBox is the general class for all TextBoxes on the file.
 	public class NumericTextBox:TextBox
 	{
@@ -98,6 +102,32 @@ namespace ZaltaLix.Biostatistics.WindowsForms
 			else 
 				e.Handled = false;
 				
+			base.OnKeyPress(e);
+		}
+	}
+
+	public class RealTextBox:NumericTextBox
+	{
+		public RealTextBox(int iPosX, int iPosY)
+			:base(iPosX, iPosY)
+		{
+		}
+
+		public RealTextBox(int iPositionX, int iPositionY, KeyDownHandlerDelegate 
+			mKeyDownHandler):base(iPositionX, iPositionY, mKeyDownHandler)
+		{
+		}
+
+		protected override void OnKeyPress(KeyPressEventArgs e)
+		{
+			char cControl = e.KeyChar;
+			// Digits, the decimal point, the minus sign and control characters pass through; any
+			// other key is swallowed.
+			if(!Char.IsDigit(cControl) && cControl != '.' && cControl != '-' && !Char.IsControl(cControl))
+				e.Handled = true;
+			else 
+				e.Handled = false;
+
 			base.OnKeyPress(e);
 		}
 	}

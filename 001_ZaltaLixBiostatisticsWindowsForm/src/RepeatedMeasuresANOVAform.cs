@@ -60,7 +60,7 @@ namespace ZaltaLix.Biostatistics.WindowsForms
             // every group.
             for (int i = 0; i < ColumnCount; i++)
             {
-                SA.Group newGroup = new SA.Group();
+                SA.Group newGroup = new SA.Group((short)(i + 1));
                 for (int j = 0; j < RowCount; j++)
                 {
                     // Safe to read because the completeness check has just confirmed that every
@@ -71,8 +71,8 @@ namespace ZaltaLix.Biostatistics.WindowsForms
             }
             SA.RepeatedMeasuresANOVAGroupsCollection oRepeatedMeasuresANOVAGroupsCollection = 
                 new SA.RepeatedMeasuresANOVAGroupsCollection(groupsCollection);
-            SA.RepeatedMeasuresANOVAReport oReport = 
-                new SA.RepeatedMeasuresANOVAReport(oRepeatedMeasuresANOVAGroupsCollection);
+            RepeatedMeasuresANOVAReport oReport = 
+                new RepeatedMeasuresANOVAReport(oRepeatedMeasuresANOVAGroupsCollection);
             oReport.ShowDialog();
         }
     }

@@ -46,7 +46,22 @@ namespace ZaltaLix.Biostatistics
     /// <summary>
     /// Default before a column has been checked.
     /// </summary>
-    Undetermined
+    Undetermined,
+
+    /// <summary>
+    /// The states the data-entry sheets' validators give a column: a column with no values,
+    /// one that is usable, one with too few values (its message already shown), and the
+    /// outcomes that tell a sheet to go on, to stop or that the check failed.
+    /// </summary>
+    GROUP_UNINITIALIZED,
+    GROUP_VALID,
+    GROUP_INPUT_ERROR,
+    VALID_DATA_AND_CALCULATED,
+    EMPTY,
+    SUCCESS,
+    RETURN,
+    FAILURE,
+    Valid
   }    // END OF enum Status
 
   #endregion
