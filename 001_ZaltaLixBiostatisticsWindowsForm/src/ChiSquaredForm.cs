@@ -47,8 +47,11 @@ namespace ZaltaLix.Biostatistics.WindowsForms
 		/// </summary>
 		private void size_Changed(object sender, System.EventArgs e)
 		{
-			// Assumes the form is hosted in a parent control; Parent must not be null here.
+			// Until the form is hosted in its parent (autoscaling in the constructor can resize it
+			// first), there is nothing to centre in.
 			Control c = Parent;
+			if (c == null)
+				return;
 			Size size = c.ClientSize;
 			int x = (size.Width - Size.Width) / 2;
 			int y = (size.Height - Size.Height) / 2;

@@ -1,0 +1,232 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text.RegularExpressions;
+using System.Windows.Forms;
+using Xunit;
+using ZaltaLix.Biostatistics.WindowsForms;
+using static ZaltaLix.Biostatistics.Tests.Ui;
+
+namespace ZaltaLix.Biostatistics.Tests
+{
+    public class FormsTests
+    {
+        static readonly string[] A = Values("5.1 4.9 6.2 5.8 6.0 5.5"), B = Values("6.8 7.1 6.5 7.4 6.9 7.7"),
+            C = Values("5.9 6.1 6.3 5.7 6.6 6.0");
+
+        /// <summary>
+        /// The report holds each figure; runs of spaces count as one.
+        /// </summary>
+        static void Shows(string report, params string[] figures)
+        {
+            string text = Regex.Replace(report, " +", " ");
+            foreach (string figure in figures) Assert.True(text.Contains(Regex.Replace(figure, " +", " ")), figure + " not in:\n" + report);
+        }
+
+        [Fact]
+        public void DescriptiveStatistics()
+        {
+            WithMainWindow(main =>
+            {
+                Form sheet = Menu(main, "Descriptive Statistics");
+                Type(sheet, A);
+                Shows(Calculate(sheet), "    1     6       5.583       5.650       4.900       6.200       0.512        0.209");
+            });
+        }
+
+        [Fact]
+        public void PairedTTest()
+        {
+            WithMainWindow(main =>
+            {
+                Form sheet = Menu(main, "Paired t-Test");
+                Type(sheet, A, B);
+                Shows(Calculate(sheet), "t:     -4.831", "p:      0.005");
+            });
+        }
+
+        [Fact]
+        public void OneWayANOVA()
+        {
+            WithMainWindow(main =>
+            {
+                Form sheet = Menu(main, "One-Way ANOVA");
+                Type(sheet, A, B, C);
+                Shows(Calculate(sheet), "F:        18.611", "p:         0.000");
+            });
+        }
+
+        [Fact]
+        public void RepeatedMeasuresANOVA()
+        {
+            WithMainWindow(main =>
+            {
+                Form sheet = Menu(main, "Repeated Measures ANOVA...", Dimensions("3", "5"));
+                Type(sheet, Values("8 7 9 6 8"), Values("10 9 11 9 10"), Values("12 10 13 11 12"));
+                string report = Calculate(sheet);
+                Shows(report, "\n 1 5 ", "\n 3 5 ", "within subjects 12.000 4", "error 1.200 8 0.150", "F: 133.778");
+            });
+        }
+
+        [Fact]
+        public void ChiSquared()
+        {
+            WithMainWindow(main =>
+            {
+                Form sheet = Menu(main, "Chi-Squared...", Dimensions("2", "3"));
+                Type(sheet, Values("10 30 15"), Values("20 25 40"));
+                Shows(Calculate(sheet), "Chi-squared: 9.1428", "Degrees of Freedom:        2", "p:        0.0103");
+            });
+        }
+
+        [Fact]
+        public void FisherExactTest()
+        {
+            WithMainWindow(main =>
+            {
+                Form sheet = Menu(main, "Fisher Exact Test");
+                Type(sheet, Values("1 11"), Values("9 3"));
+                Shows(Calculate(sheet), "p (two-tailed):       0.00276");
+            });
+        }
+
+        [Fact]
+        public void MannWhitney()
+        {
+            WithMainWindow(main =>
+            {
+                Form sheet = Menu(main, "Mann-Whitney Test");
+                Type(sheet, A, B);
+                Shows(Calculate(sheet), "U:     36", "T:     57", "Pt:      0.0051");
+            });
+        }
+
+        [Fact]
+        public void Wilcoxon()
+        {
+            WithMainWindow(main =>
+            {
+                Form sheet = Menu(main, "Wilcoxon Signed Rank Test");
+                Type(sheet, Values("125 115 130 140 140 115 140 125 140 135"), Values("110 122 125 120 140 124 123 137 135 145"));
+                Shows(Calculate(sheet), "n:        9", "W:        9", "T+:       27.0", "T-:       18.0", "p:        0.6146");
+            });
+        }
+
+        [Fact]
+        public void KruskalWallis()
+        {
+            WithMainWindow(main =>
+            {
+                Form sheet = Menu(main, "Kruskal-Wallis Test");
+                Type(sheet, A, B, C);
+                Shows(Calculate(sheet), "H: 12.1734", "p:        0.0023");
+            });
+        }
+
+        [Fact]
+        public void Friedman()
+        {
+            WithMainWindow(main =>
+            {
+                Form sheet = Menu(main, "Friedman Test");
+                Type(sheet, A, B, C);
+                Shows(Calculate(sheet), "(χ²r):      10.3333", "p <=      0.0020", "distribution):       0.0057");
+            });
+        }
+
+        [Fact]
+        public void CochranQ()
+        {
+            WithMainWindow(main =>
+            {
+                Form sheet = Menu(main, "Cochran Q Test");
+                Type(sheet, Values("1 1 0 1 1 0 1 1"), Values("0 1 0 0 1 0 0 1"), Values("0 0 0 1 0 0 0 1"));
+                Assert.IsType<BinaryTextBox>(Cell(sheet, 2, 7));
+                Shows(Calculate(sheet), "Q:       5.2000", "p:       0.0743");
+            });
+        }
+
+        [Fact]
+        public void CorrelationAndRegression()
+        {
+            WithMainWindow(main =>
+            {
+                Form sheet = Menu(main, "Correlation and Regression...", Dimensions("2", "8"));
+                Type(sheet, Values("1 2 3 4 5 6 7 8"), Values("2.1 3.9 6.2 7.8 10.1 12.2 13.8 16.1"));
+                Shows(Calculate(sheet), "r:      0.99942", "Slope:      1.99762", "Y Intercept:      0.03571");
+            });
+        }
+
+        [Fact]
+        public void NewClearsTheSheet()
+        {
+            WithMainWindow(main =>
+            {
+                Form sheet = Menu(main, "Kruskal-Wallis Test");
+                Type(sheet, A, B);
+                Button(sheet, "New").PerformClick();
+                Assert.Equal("", Cell(sheet, 1, 5).Text);
+                Shows(Calculate(sheet), "Spreadsheet Error");
+            });
+        }
+
+        [Fact]
+        public void OpenLoadsACsvFile()
+        {
+            string path = Path.GetTempFileName();
+            List<string> lines = new List<string>();
+            for (int row = 0; row < A.Length; row++) lines.Add(A[row] + "," + B[row] + "," + C[row]);
+            System.IO.File.WriteAllLines(path, lines);
+            WithMainWindow(main =>
+            {
+                Form sheet = Menu(main, "Kruskal-Wallis Test");
+                Answer(() => Button(sheet, "Open").PerformClick(), File(path, "Open"));
+                Shows(Calculate(sheet), "H: 12.1734");
+            });
+        }
+
+        [Fact]
+        public void SaveWritesTheCellsToCsv()
+        {
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".csv"), table = Path.ChangeExtension(path, ".table.csv");
+            WithMainWindow(main =>
+            {
+                Form sheet = Menu(main, "Descriptive Statistics");
+                Type(sheet, A, Values("6.8 7.1"));
+                Answer(() => Button(sheet, "Save").PerformClick(), File(path, "Save"));
+                Assert.Equal(new[] { "5.1,6.8", "4.9,7.1", "6.2,", "5.8,", "6.0,", "5.5," }, System.IO.File.ReadAllLines(path));
+
+                Form chiSquared = Menu(main, "Chi-Squared...", Dimensions("2", "2"));
+                Type(chiSquared, Values("12 7"), Values("5 15"));
+                Answer(() => Button(chiSquared, "Save").PerformClick(), File(table, "Save"));
+                Assert.Equal(new[] { "12,5", "7,15" }, System.IO.File.ReadAllLines(table));
+            });
+        }
+
+        [Fact]
+        public void MistakesGetTheirMessages()
+        {
+            WithMainWindow(main =>
+            {
+                Shows(Calculate(Menu(main, "Descriptive Statistics")), "SpreadsheetForm Error");
+
+                Form paired = Menu(main, "Paired t-Test");
+                Type(paired, A, Values("6.8 7.1"));
+                Shows(Calculate(paired), "Insufficient Data");
+
+                Form correlation = Menu(main, "Correlation and Regression...", Dimensions("2", "4"));
+                Type(correlation, Values("1 2 3 4"), Values("2 4 6"));
+                Shows(Calculate(correlation), "SpreadsheetForm Error");
+
+                List<string> said = new List<string>();
+                Menu(main, "Chi-Squared...", form =>
+                {
+                    Dimensions("25", "3", Read(said))(form);
+                    Button(form, "Cancel").PerformClick();
+                });
+                Shows(said[0], "Dimensions Error");
+                Assert.IsNotType<ChiSquaredForm>(main.ActiveMdiChild);
+            });
+        }
+    }
+}
