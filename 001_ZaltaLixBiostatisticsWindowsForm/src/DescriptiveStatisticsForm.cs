@@ -64,11 +64,18 @@ namespace ZaltaLix.Biostatistics.WindowsForms
 			return (PositiveIntegerTextBox)AddTextBox(column, row, typeof(PositiveIntegerTextBox), keyDownHandler);
 		}
 
-		/// <summary>
-		/// One Group per column that holds numbers; empty columns are skipped, and a column of one
-		/// value stops the calculation with a message.
-		/// </summary>
 		protected override void calculate_Click(object sender, EventArgs e)
+		{
+			GroupsCollection groups = ColumnGroups();
+			if (groups != null)
+				new DescriptiveStatisticsReport(groups).ShowDialog();
+		}
+
+		/// <summary>
+		/// One Group per column that holds numbers; empty columns are skipped. A column of one
+		/// value, or a sheet with no values, gets a message and null.
+		/// </summary>
+		protected GroupsCollection ColumnGroups()
 		{
 			GroupsCollection groups = new GroupsCollection();
 			dGroupValidator = new GroupValidatorDelegateClass(delegate(TextBox[] textBoxes, int iColumn)
@@ -85,7 +92,7 @@ namespace ZaltaLix.Biostatistics.WindowsForms
 				{
 					MessageBox.Show("Group " + (column + 1) + " contains fewer than 2 elements.",
 						"Insufficient Data", MessageBoxButtons.OK, MessageBoxIcon.Error);
-					return;
+					return null;
 				}
 				groups.Add(new Group((short)(column + 1), textBoxes.ToArray(), dGroupValidator, column));
 			}
@@ -93,9 +100,9 @@ namespace ZaltaLix.Biostatistics.WindowsForms
 			{
 				MessageBox.Show("SpreadsheetForm contains no data.", "SpreadsheetForm Error",
 					MessageBoxButtons.OK, MessageBoxIcon.Error);
-				return;
+				return null;
 			}
-			new DescriptiveStatisticsReport(groups).ShowDialog();
+			return groups;
 		}
 
 		/// <summary>

@@ -21,6 +21,7 @@ namespace ZaltaLix.Biostatistics.WindowsForms
 
 			ToolStripMenuItem miTests = new ToolStripMenuItem("&Tests");
 			miTests.DropDownItems.Add("&Descriptive Statistics", null, delegate { ShowSheet(new DescriptiveStatisticsForm()); });
+			miTests.DropDownItems.Add("&t-Test", null, delegate { ShowSheet(new T_TestForm()); });
 			miTests.DropDownItems.Add("&Paired t-Test", null, delegate { ShowSheet(new PairedT_TestForm()); });
 			miTests.DropDownItems.Add("&One-Way ANOVA", null, delegate { ShowSheet(new OneWayANOVAform()); });
 			miTests.DropDownItems.Add("&Repeated Measures ANOVA...", null, delegate
@@ -46,6 +47,13 @@ namespace ZaltaLix.Biostatistics.WindowsForms
 					SpreadsheetDimensions sd = new SpreadsheetDimensions();
 					if (AskDimensions(new CorrelationDimensionsForm(sd)))
 						ShowSheet(new CorrelationRegressionForm(sd));
+				});
+
+			miTests.DropDownItems.Add("&Spearman Rank Order...", null, delegate
+				{
+					SpreadsheetDimensions sd = new SpreadsheetDimensions();
+					if (AskDimensions(new SpearmanDimensionsForm(sd)))
+						ShowSheet(new SpearmanForm(sd));
 				});
 
 			MenuStrip menuStrip = new MenuStrip();

@@ -35,6 +35,34 @@ namespace ZaltaLix.Biostatistics.Tests
         }
 
         [Fact]
+        public void TTest()
+        {
+            WithMainWindow(main =>
+            {
+                Form sheet = Menu(main, "t-Test");
+                Type(sheet, A, B);
+                Shows(Calculate(sheet), "Degrees of Freedom: 10", "t: -5.426", "p: 0.000");
+                Button(sheet, "New").PerformClick();
+                Type(sheet, A, Values("6.8 7.1 6.5 7.4"));
+                Shows(Calculate(sheet), "Degrees of Freedom: 8");
+            });
+        }
+
+        [Fact]
+        public void SpearmanRankOrder()
+        {
+            WithMainWindow(main =>
+            {
+                Form sheet = Menu(main, "Spearman Rank Order...", Dimensions("2", "10"));
+                Type(sheet, Values("86 97 99 100 101 103 106 110 112 113"), Values("0 20 28 27 50 29 7 17 6 12"));
+                Shows(Calculate(sheet), "N: 10", "rs: -0.17576", "p: 0.627");
+                Form few = Menu(main, "Spearman Rank Order...", Dimensions("2", "4"));
+                Type(few, Values("1 2 3 4"), Values("1 3 2 4"));
+                Shows(Calculate(few), "N: 4", "p: Sample size too small to reach statistical significance.");
+            });
+        }
+
+        [Fact]
         public void PairedTTest()
         {
             WithMainWindow(main =>
