@@ -214,7 +214,7 @@ namespace ZaltaLix.Biostatistics.Tests
         }
 
         [Fact]
-        public void SaveWritesTheCellsToCsv()
+        public void SaveWritesACsvThatOpenReadsBack()
         {
             string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".csv"), table = Path.ChangeExtension(path, ".table.csv");
             WithMainWindow(main =>
@@ -228,6 +228,13 @@ namespace ZaltaLix.Biostatistics.Tests
                 Type(chiSquared, Values("12 7"), Values("5 15"));
                 Answer(() => Button(chiSquared, "Save").PerformClick(), File(table, "Save"));
                 Assert.Equal(new[] { "12,5", "7,15" }, System.IO.File.ReadAllLines(table));
+
+                Form reopened = Menu(main, "Descriptive Statistics");
+                Answer(() => Button(reopened, "Open").PerformClick(), File(path, "Open"));
+                Shows(Calculate(reopened), "1 6 5.583 5.650", "2 2 6.950");
+                Form reopenedTable = Menu(main, "Chi-Squared...", Dimensions("2", "2"));
+                Answer(() => Button(reopenedTable, "Open").PerformClick(), File(table, "Open"));
+                Shows(Calculate(reopenedTable), "Chi-squared: 4.3221");
             });
         }
 

@@ -33,8 +33,9 @@ namespace ZaltaLix.Biostatistics.Tests
                 catch (Exception e) { failure = e; }
             });
             thread.SetApartmentState(ApartmentState.STA);
+            thread.IsBackground = true;
             thread.Start();
-            thread.Join();
+            if (!thread.Join(TimeSpan.FromSeconds(60))) throw new TimeoutException("a window was left open");
             if (failure != null) throw new Exception(failure.Message, failure);
         }
 
