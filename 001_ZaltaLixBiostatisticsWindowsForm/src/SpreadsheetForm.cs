@@ -58,6 +58,13 @@ namespace ZaltaLix.Biostatistics.WindowsForms
 			FlowLayoutPanel pnlButtons = new FlowLayoutPanel();
 			pnlButtons.AutoSize = true;
 			pnlButtons.Dock = DockStyle.Fill;
+			// One row of buttons as narrow as their text.
+			pnlButtons.WrapContents = false;
+			pnlButtons.ControlAdded += delegate(object sender, ControlEventArgs e)
+				{
+					e.Control.AutoSize = true;
+					((Button)e.Control).AutoSizeMode = AutoSizeMode.GrowAndShrink;
+				};
 			pnlButtons.Controls.AddRange(new Control[] { btnNew, btnOpen, btnCalculate });
 
 			tableLayoutPanel = new TableLayoutPanel();
@@ -74,6 +81,14 @@ namespace ZaltaLix.Biostatistics.WindowsForms
 			ClientSize = new Size(640, 440);
 			Load += new EventHandler(Spreadsheet_Load);
 			ResumeLayout(false);
+		}
+
+		/// <summary>
+		/// A sheet shrinks to fit a small grid, but not below the width of its buttons.
+		/// </summary>
+		protected override void SetBoundsCore(int x, int y, int width, int height, BoundsSpecified specified)
+		{
+			base.SetBoundsCore(x, y, Math.Max(width, 280), height, specified);
 		}
 
 		/// <summary>
