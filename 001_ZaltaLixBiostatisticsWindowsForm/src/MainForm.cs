@@ -24,37 +24,17 @@ namespace ZaltaLix.Biostatistics.WindowsForms
 			miTests.DropDownItems.Add("&t-Test", null, delegate { ShowSheet(new T_TestForm()); });
 			miTests.DropDownItems.Add("&Paired t-Test", null, delegate { ShowSheet(new PairedT_TestForm()); });
 			miTests.DropDownItems.Add("&One-Way ANOVA", null, delegate { ShowSheet(new OneWayANOVAform()); });
-			miTests.DropDownItems.Add("&Repeated Measures ANOVA...", null, delegate
-				{
-					SpreadsheetDimensions sd = new SpreadsheetDimensions();
-					if (AskDimensions(new RepeatedMeasuresANOVADimensionsForm(sd)))
-						ShowSheet(new RepeatedMeasuresANOVAform(sd));
-				});
-			miTests.DropDownItems.Add("&Chi-Squared...", null, delegate
-				{
-					SpreadsheetDimensions sd = new SpreadsheetDimensions();
-					if (AskDimensions(new ChiSquaredDimensionsForm(sd)))
-						ShowSheet(new ChiSquaredForm(sd));
-				});
+			miTests.DropDownItems.Add("&Repeated Measures ANOVA...", null, delegate { ShowSheet(sd => new RepeatedMeasuresANOVADimensionsForm(sd), sd => new RepeatedMeasuresANOVAform(sd)); });
+			miTests.DropDownItems.Add("&Chi-Squared...", null, delegate { ShowSheet(sd => new ChiSquaredDimensionsForm(sd), sd => new ChiSquaredForm(sd)); });
 			miTests.DropDownItems.Add("&Fisher Exact Test", null, delegate { ShowSheet(new FisherExactTestForm()); });
 			miTests.DropDownItems.Add("&Mann-Whitney Test", null, delegate { ShowSheet(new MannWhitneyForm(typeof(RealTextBox))); });
 			miTests.DropDownItems.Add("&Wilcoxon Signed Rank Test", null, delegate { ShowSheet(new WilcoxonForm(typeof(RealTextBox))); });
 			miTests.DropDownItems.Add("&Kruskal-Wallis Test", null, delegate { ShowSheet(new KruskalWallisForm(typeof(RealTextBox))); });
 			miTests.DropDownItems.Add("F&riedman Test", null, delegate { ShowSheet(new FriedmanForm(typeof(RealTextBox))); });
 			miTests.DropDownItems.Add("Cochran &Q Test", null, delegate { ShowSheet(new CochranQForm(typeof(BinaryTextBox))); });
-			miTests.DropDownItems.Add("Correlation and Re&gression...", null, delegate
-				{
-					SpreadsheetDimensions sd = new SpreadsheetDimensions();
-					if (AskDimensions(new CorrelationDimensionsForm(sd)))
-						ShowSheet(new CorrelationRegressionForm(sd));
-				});
+			miTests.DropDownItems.Add("Correlation and Re&gression...", null, delegate { ShowSheet(sd => new CorrelationDimensionsForm(sd), sd => new CorrelationRegressionForm(sd)); });
 
-			miTests.DropDownItems.Add("&Spearman Rank Order...", null, delegate
-				{
-					SpreadsheetDimensions sd = new SpreadsheetDimensions();
-					if (AskDimensions(new SpearmanDimensionsForm(sd)))
-						ShowSheet(new SpearmanForm(sd));
-				});
+			miTests.DropDownItems.Add("&Spearman Rank Order...", null, delegate { ShowSheet(sd => new SpearmanDimensionsForm(sd), sd => new SpearmanForm(sd)); });
 
 			MenuStrip menuStrip = new MenuStrip();
 			menuStrip.Items.AddRange(new ToolStripItem[] { miFile, miTests });
@@ -62,10 +42,17 @@ namespace ZaltaLix.Biostatistics.WindowsForms
 			Controls.Add(menuStrip);
 		}
 
-		private bool AskDimensions(ChiSquaredDimensionsForm dimensionsForm)
+		/// <summary>
+		/// Asks for the dimensions, then opens the sheet made with them; Cancel opens nothing.
+		/// </summary>
+		private void ShowSheet(Func<SpreadsheetDimensions, ChiSquaredDimensionsForm> dimensionsForm,
+			Func<SpreadsheetDimensions, Form> sheet)
 		{
-			using (dimensionsForm)
-				return dimensionsForm.ShowDialog(this) == DialogResult.OK;
+			SpreadsheetDimensions sd = new SpreadsheetDimensions();
+			using (ChiSquaredDimensionsForm dialog = dimensionsForm(sd))
+				if (dialog.ShowDialog(this) != DialogResult.OK)
+					return;
+			ShowSheet(sheet(sd));
 		}
 
 		private void ShowSheet(Form sheet)
