@@ -33,7 +33,6 @@ namespace ZaltaLix.Biostatistics.WindowsForms
 			miTests.DropDownItems.Add("F&riedman Test", null, delegate { ShowSheet(new FriedmanForm(typeof(RealTextBox))); });
 			miTests.DropDownItems.Add("Cochran &Q Test", null, delegate { ShowSheet(new CochranQForm(typeof(BinaryTextBox))); });
 			miTests.DropDownItems.Add("Correlation and Re&gression...", null, delegate { ShowSheet(sd => new CorrelationDimensionsForm(sd), sd => new CorrelationRegressionForm(sd)); });
-
 			miTests.DropDownItems.Add("&Spearman Rank Order...", null, delegate { ShowSheet(sd => new SpearmanDimensionsForm(sd), sd => new SpearmanForm(sd)); });
 
 			MenuStrip menuStrip = new MenuStrip();
