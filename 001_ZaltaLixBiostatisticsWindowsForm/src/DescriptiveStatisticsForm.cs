@@ -9,7 +9,7 @@ namespace ZaltaLix.Biostatistics.WindowsForms
 {
 	/// <summary>
 	/// The Descriptive Statistics sheet, and the base of the sheets that keep its names: twenty
-	/// numbered columns of two hundred rows, cell [0, 0] made at construction, and Save.
+	/// numbered columns of two hundred rows, cell [0, 0] made on Load, and Save.
 	/// </summary>
 	public class DescriptiveStatisticsForm : SpreadsheetForm
 	{
@@ -23,14 +23,21 @@ namespace ZaltaLix.Biostatistics.WindowsForms
 			btnSave.Text = "Save";
 			btnSave.Click += new EventHandler(saveFile_Click);
 			btnCalculate.Parent.Controls.Add(btnSave);
+			arrayNumericTextBoxes = new RealTextBox[ColumnCount, RowCount];
+		}
 
+		/// <summary>
+		/// Builds the headings, the row numbers and cell [0, 0] on Load, after a subclass's
+		/// autoscaling, so that they keep the sizes of the cells made later.
+		/// </summary>
+		protected override void Spreadsheet_Load(object sender, EventArgs e)
+		{
 			pnlColumnHeadings.Size = new Size(NumericTextBox.NumericTextBoxSize.Width * ColumnCount, 18);
 			for (int i = 0; i < ColumnCount; i++)
 				pnlColumnHeadings.Controls.Add(new ColumnLabel((i + 1).ToString(), i * NumericTextBox.NumericTextBoxSize.Width, 0));
 			pnlRowNumbers.Size = new Size(37, NumericTextBox.NumericTextBoxSize.Height * RowCount);
 			for (int i = 0; i < RowCount; i++)
 				pnlRowNumbers.Controls.Add(new RowLabel((i + 1).ToString(), 0, i * NumericTextBox.NumericTextBoxSize.Height));
-			arrayNumericTextBoxes = new RealTextBox[ColumnCount, RowCount];
 			AddRealTextBox(0, 0);
 		}
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using Xunit;
@@ -81,6 +82,25 @@ namespace ZaltaLix.Biostatistics.Tests
                 Form sheet = Menu(main, "One-Way ANOVA");
                 Type(sheet, A, B, C);
                 Shows(Calculate(sheet), "F:        18.611", "p:         0.000");
+            });
+        }
+
+        /// <summary>
+        /// The sheets that autoscale in their constructor keep their cells and row numbers in step.
+        /// </summary>
+        [Fact]
+        public void CellsStandBesideTheirRowNumbers()
+        {
+            WithMainWindow(main =>
+            {
+                foreach (string item in new[] { "t-Test", "Paired t-Test", "One-Way ANOVA" })
+                {
+                    Form sheet = Menu(main, item);
+                    Type(sheet, Values("1 2 3 4 5 6 7 8 9 10 11 12 13 14 15 16 17 18 19 20"));
+                    Panel rowNumbers = (Panel)typeof(SpreadsheetForm).GetField("pnlRowNumbers", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(sheet);
+                    Assert.Equal(Cell(sheet, 0, 1).Size, Cell(sheet, 0, 0).Size);
+                    Assert.Equal(Cell(sheet, 0, 19).Parent.Top + Cell(sheet, 0, 19).Top, rowNumbers.Top + rowNumbers.Controls[19].Top);
+                }
             });
         }
 
