@@ -30,7 +30,7 @@ namespace ZaltaLix.Biostatistics.WindowsForms
 			miTests.DropDownItems.Add("&Mann-Whitney Test", null, delegate { ShowSheet(new MannWhitneyForm(typeof(RealTextBox))); });
 			miTests.DropDownItems.Add("&Wilcoxon Signed Rank Test", null, delegate { ShowSheet(new WilcoxonForm(typeof(RealTextBox))); });
 			miTests.DropDownItems.Add("&Kruskal-Wallis Test", null, delegate { ShowSheet(new KruskalWallisForm(typeof(RealTextBox))); });
-			miTests.DropDownItems.Add("F&riedman Test", null, delegate { ShowSheet(new FriedmanForm(typeof(RealTextBox))); });
+			miTests.DropDownItems.Add("Fr&iedman Test", null, delegate { ShowSheet(new FriedmanForm(typeof(RealTextBox))); });
 			miTests.DropDownItems.Add("Cochran &Q Test", null, delegate { ShowSheet(new CochranQForm(typeof(BinaryTextBox))); });
 			miTests.DropDownItems.Add("Correlation and Re&gression...", null, delegate { ShowSheet(sd => new CorrelationDimensionsForm(sd), sd => new CorrelationRegressionForm(sd)); });
 			miTests.DropDownItems.Add("&Spearman Rank Order...", null, delegate { ShowSheet(sd => new SpearmanDimensionsForm(sd), sd => new SpearmanForm(sd)); });

@@ -205,6 +205,21 @@ namespace ZaltaLix.Biostatistics.Tests
             });
         }
 
+        /// <summary>
+        /// Each item of the Tests menu has a letter of its own, so that its key opens it.
+        /// </summary>
+        [Fact]
+        public void TestsMenuItemsHaveTheirOwnKeys()
+        {
+            WithMainWindow(main =>
+            {
+                List<char> keys = new List<char>();
+                foreach (ToolStripItem item in ((ToolStripMenuItem)main.MainMenuStrip.Items[1]).DropDownItems)
+                    keys.Add(char.ToUpper(item.Text[item.Text.IndexOf('&') + 1]));
+                Assert.Equal(keys.Count, new HashSet<char>(keys).Count);
+            });
+        }
+
         [Fact]
         public void NewClearsTheSheet()
         {
