@@ -33,17 +33,18 @@ namespace ZaltaLix.Biostatistics
                 throw (new BiostatisticsException("column value in Add method of " +
                     "ChiSquaredArray less than 0."));
 
-            if (column > this.iColumns)
+            // Column iColumns and row iRows hold the margins, so they take no observation.
+            if (column >= this.iColumns)
                 throw (new BiostatisticsException("column value in Add method of " +
-                    "ChiSquaredArray greater than iColumns."));
+                    "ChiSquaredArray not less than iColumns."));
 
             if (row < 0)
                 throw (new BiostatisticsException("row value in Add method of " +
                     "ChiSquaredArray less than 0."));
 
-            if (row > this.iRows)
+            if (row >= this.iRows)
                 throw (new BiostatisticsException("row value in Add method of " +
-                    "ChiSquaredArray greater than iRows."));
+                    "ChiSquaredArray not less than iRows."));
 
             this.outcomesArray[column, row] = new Outcome(observed, 0);
 

@@ -138,10 +138,13 @@ namespace ZaltaLix.Biostatistics
         /// </summary>	
         public Group(Group group, bool fixedSize, bool readOnly) : this(group)
         {
-            // The readOnly-needs-fixedSize check from the list constructor is not repeated here,
-            // and iSize stays zero.
+            // As in the list constructor, readOnly requires fixedSize, and the capacity is the
+            // count of the values copied.
+            if (readOnly && !fixedSize) throw new BiostatisticsException("Parameter fixedSize must be set to True if parameter readOnly is set to True.");
+
             this.isFixedSize = fixedSize;
             this.isReadOnly = readOnly;
+            this.iSize = dataList.Count();
         }
 
         /// <summary>
@@ -202,14 +205,15 @@ namespace ZaltaLix.Biostatistics
 
             try
             {
-                // The type test is exact, so short and ushort are rejected here even though
-                // IsNumericType accepts them. The int[] branch uses the four-int bit layout of the
-                // decimal constructor, and a double or float of NaN or infinity throws during
-                // conversion.
+                // The type test is exact and takes the types IsNumericType accepts. The int[] branch
+                // uses the four-int bit layout of the decimal constructor, and a double or float of
+                // NaN or infinity throws during conversion.
                 if (type == typeof(decimal)) dataList.Add((decimal)item);
                 else if (type == typeof(double)) dataList.Add(new decimal((double)item));
                 else if (type == typeof(float)) dataList.Add(new decimal((float)item));
                 else if (type == typeof(int)) dataList.Add(new decimal((int)item));
+                else if (type == typeof(short)) dataList.Add(new decimal((int)(short)item));
+                else if (type == typeof(ushort)) dataList.Add(new decimal((int)(ushort)item));
                 else if (type == typeof(int[])) dataList.Add(new decimal((int[])item));
                 else if (type == typeof(long)) dataList.Add(new decimal((long)item));
                 else if (type == typeof(uint)) dataList.Add(new decimal((uint)item));
@@ -238,10 +242,10 @@ namespace ZaltaLix.Biostatistics
         public void AddRange(System.Collections.IList data)
         {
             if (isReadOnly) throw new BiostatisticsException("Addition of items to a read-only Group.");
-            // This check uses >=, so filling a fixed-size group exactly to capacity is rejected.
-            // For example, with iSize 5, three items present and two more added, 5 >= 5 throws. A
-            // null data reaches data.Count only for fixed-size groups.
-            if (isFixedSize && (data.Count + this.n()) >= iSize) throw new BiostatisticsException("Addition of items would exceed the size of a fixed-size Group.");
+            // As with Add, a fixed-size group may be filled exactly to capacity: with iSize 5 and
+            // three items present, two more are taken and three throw. A null data reaches
+            // data.Count only for fixed-size groups.
+            if (isFixedSize && (data.Count + this.n()) > iSize) throw new BiostatisticsException("Addition of items would exceed the size of a fixed-size Group.");
 
             // Values are converted into a temporary list first, so one bad element leaves the
             // Group unchanged; nothing is partly appended.
@@ -260,6 +264,8 @@ namespace ZaltaLix.Biostatistics
                     else if (type == typeof(double)) sourceDecimalCollection.Add(new decimal((double)item));
                     else if (type == typeof(float)) sourceDecimalCollection.Add(new decimal((float)item));
                     else if (type == typeof(int)) sourceDecimalCollection.Add(new decimal((int)item));
+                    else if (type == typeof(short)) sourceDecimalCollection.Add(new decimal((int)(short)item));
+                    else if (type == typeof(ushort)) sourceDecimalCollection.Add(new decimal((int)(ushort)item));
                     else if (type == typeof(int[])) sourceDecimalCollection.Add(new decimal((int[])item));
                     else if (type == typeof(long)) sourceDecimalCollection.Add(new decimal((long)item));
                     else if (type == typeof(uint)) sourceDecimalCollection.Add(new decimal((uint)item));
@@ -287,8 +293,8 @@ namespace ZaltaLix.Biostatistics
         /// </summary>
         public Group AsFixedSize()
         {
-            // The copy uses the Group(Group, bool, bool) path, so iSize stays zero: Add on the
-            // result always throws, and the values are copied, not shared.
+            // The copy uses the Group(Group, bool, bool) path, so it holds at most as many values
+            // as this Group holds now; the values are copied, not shared.
             return new Group(this, true, false);
         }
 
@@ -309,7 +315,8 @@ namespace ZaltaLix.Biostatistics
         /// </summary>
         public void Clear()
         {
-            // Clears without checking read-only or fixed size.
+            // A fixed-size group may be emptied; only a read-only one refuses.
+            if (isReadOnly) throw new BiostatisticsException("Removal of items from a read-only Group.");
             dataList.Clear();
         }
 
@@ -425,10 +432,13 @@ namespace ZaltaLix.Biostatistics
         /// </summary>
         public void Insert(int index, decimal value)
         {
+            // Checked as in Add.
+            if (isReadOnly) throw new BiostatisticsException("Addition of item to a read-only Group.");
+            if (isFixedSize && this.n() >= iSize) throw new BiostatisticsException("Addition of item to a full fixed-size Group.");
+
             try
             {
-                // An index may equal the count, which appends to the end. Insert does not check
-                // read-only or fixed size.
+                // An index may equal the count, which appends to the end.
                 dataList.Insert(index, value);
             }
             catch (System.Exception error)
@@ -443,8 +453,9 @@ namespace ZaltaLix.Biostatistics
         /// </summary>
         public bool Remove(decimal value)
         {
-            // Does not check read-only or fixed size, and removes only the first match; it returns
-            // false when the value is absent.
+            // A read-only group refuses; otherwise only the first match is removed, and false is
+            // returned when the value is absent.
+            if (isReadOnly) throw new BiostatisticsException("Removal of item from a read-only Group.");
             return dataList.Remove(value);
         }
 
@@ -456,6 +467,7 @@ namespace ZaltaLix.Biostatistics
         {
             // An index out of range throws ArgumentOutOfRangeException directly, not wrapped in
             // the library exception.
+            if (isReadOnly) throw new BiostatisticsException("Removal of item from a read-only Group.");
             dataList.RemoveAt(index);
         }
 

@@ -88,7 +88,8 @@ namespace ZaltaLix.Biostatistics
       /// <returns>System.Collections.IEnumerator</returns>
       public IEnumerator GetEnumerator()
          {
-         return groupsArray.GetEnumerator();
+         // An empty collection has no array yet and enumerates no groups.
+         return (groupsArray ?? new Group[0]).GetEnumerator();
          }
 
       /// <summary>

@@ -75,6 +75,18 @@ namespace ZaltaLix.Biostatistics
          }
 
       /// <summary>
+      /// Adds the groups one by one through Add, so the 20-group limit holds and the statistic is
+      /// recomputed.
+      /// </summary>
+      override public void AddRange(List<Group> groups)
+         {
+         if (groups == null)
+            throw new BiostatisticsException("groups is a null reference.");
+         foreach (Group group in groups)
+            Add(group);
+         }
+
+      /// <summary>
       /// set the fields
       /// </summary>
       private void Initialize()

@@ -74,7 +74,7 @@ namespace ZaltaLix.Biostatistics
 				throw new BiostatisticsException("lstGroups is a null reference.");
             // The whole range is rejected if the total would exceed two, so no group from it is
             // added.
-            if ((groupsArray == null) || (groupsArray.Length + lstGroups.Count <= 2))
+            if (k() + lstGroups.Count <= 2)
 				base.AddRange(lstGroups);
 			else
 				throw new BiostatisticsException("Addition of a Group would result in a MannWhitneyGroupsCollection with more than 2 Groups.");

@@ -67,6 +67,10 @@ namespace ZaltaLix.Biostatistics {
 		/// Computes Spearman Rank Order Correlation coefficient.
 		/// </summary>
 		public decimal SpearmanCoefficient() {
+			if (k() < 2) {
+				throw new BiostatisticsException("SpearmanRankSumGroupsCollection " +
+					"contains fewer than 2 Groups.");
+			}
 			// Only the first two groups are ranked and compared; any further groups are ignored.
 			List<Spearman> lstOne = new List<Spearman>(N());
 			List<Spearman> lstTwo = new List<Spearman>(N());
@@ -156,10 +160,12 @@ namespace ZaltaLix.Biostatistics {
 					if (value == 1.0M) {
 						return "< 0.01";
 					} else {
-						if (value > 0.943M) {
+						// The tabled critical values 0.943 and 0.886 are the coefficients 33/35 and
+						// 31/35 rounded, which six pairs reach exactly.
+						if (value >= 33.0M / 35.0M) {
 							return "< 0.02";
 						} else {
-							if (value > 0.886M) {
+							if (value >= 31.0M / 35.0M) {
 								return "< 0.05";
 							} else {
 								return "> 0.05";

@@ -50,13 +50,13 @@ namespace ZaltaLix.Biostatistics
                     "of T_TestGroupsCollection is null."));
             }
 
-            if (this.groupsArray == null) {
+            if (this.groupsArray == null && lstGroups.Count <= 2) {
                 base.AddRange(lstGroups);
                 return;
             }
 
             // Checks the combined count, so adding 2 to an empty collection is allowed but adding
-            // 2 to 1 is not.
+            // 2 to 1, or 3 to none, is not.
             if ((this.k() + lstGroups.Count) <= 2) {
                 base.AddRange(lstGroups);
                 return;

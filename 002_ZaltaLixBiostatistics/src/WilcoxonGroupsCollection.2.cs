@@ -133,9 +133,9 @@ namespace ZaltaLix.Biostatistics
       if (this.groupsArray == null || this.groupsArray[0] == null || this.groupsArray[1] == null)
         throw new BiostatisticsException("groupsArray not complete.");
 
-      // Table rows start at n = 4, so row n - 4 is used; n counts only nonzero differences, not
-      // the entered pairs.
-      if (this.n() < 4 || this.n() > 100)
+      // Table rows start at n = 4 and end at n = 55, so row n - 4 is used; n counts only nonzero
+      // differences, not the entered pairs.
+      if (this.n() < 4 || this.n() > 55)
         throw new BiostatisticsException("n() outside the range of the critical values table.");
 
       // The smaller of T+ and T- is compared with the table, since a smaller value means a more
@@ -358,7 +358,8 @@ namespace ZaltaLix.Biostatistics
       .005M, .002M, .001M
     };
     /// <summary>
-    /// Rows are n = 4 to 56; columns line up with alphas, and column 0 pairs with alpha 0.
+    /// Rows are n = 4 to 55; columns line up with alphas, and column 0 pairs with alpha 0. A null
+    /// cell means the table gives no value at that level (for n = 55, none at 0.001).
     /// </summary>
     private readonly short?[,] CriticalValues = new short?[,]
       {
@@ -413,7 +414,7 @@ namespace ZaltaLix.Biostatistics
         { 529, 589, 557, 523, 494, 463, 434, 408, 380 },
         { 550, 610, 579, 545, 514, 483, 454, 425, 396 },
         { 570, 632, 600, 566, 536, 503, 473, 443, 413 },
-        { 593, 656, 623, 666, 586, 557, 523, 493, 460 }
+        { 593, 656, 623, 586, 557, 523, 493, 460, null }
       };
     #endregion
   }   // END OF WilcoxonGroupsCollection

@@ -94,8 +94,9 @@ namespace ZaltaLix.Biostatistics
         /// </summary>
         public decimal ConfidenceLevelLowerLimit()
         {
-            // The z or t value of 95% confidence level is 1.96.
-            return this.Difference() - 1.959964394569397m * this.StandardErrorOfDifference();
+            // The z or t value of 95% confidence level is 1.96; the limits take each proportion's
+            // own standard error, sqrt(p1(1-p1)/n1 + p2(1-p2)/n2), not the pooled one of the test.
+            return this.Difference() - 1.959964394569397m * DecMath.Sqrt(P1() * (1.0m - P1()) / N1() + P2() * (1.0m - P2()) / N2());
         }
 
 
@@ -104,8 +105,8 @@ namespace ZaltaLix.Biostatistics
         /// </summary>
         public decimal ConfidenceLevelUpperLimit()
         {
-            // The z or t value of 95% confidence level is 1.96.
-            return this.Difference() + 1.959964394569397m * this.StandardErrorOfDifference();
+            // The z or t value of 95% confidence level is 1.96, with the lower limit's standard error.
+            return this.Difference() + 1.959964394569397m * DecMath.Sqrt(P1() * (1.0m - P1()) / N1() + P2() * (1.0m - P2()) / N2());
         }
 
 

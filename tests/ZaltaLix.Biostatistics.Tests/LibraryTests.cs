@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Xunit;
 
 namespace ZaltaLix.Biostatistics.Tests
@@ -18,6 +19,8 @@ namespace ZaltaLix.Biostatistics.Tests
             foreach (decimal[] column in columns) collection.Add(G(number++, column));
             return collection;
         }
+
+        static decimal[] Values(string line) { return line.Split(' ').Select(decimal.Parse).ToArray(); }
 
         static void Near(double expected, decimal actual, int digits) { Assert.Equal(expected, (double)actual, Math.Pow(10, -digits)); }
 
@@ -96,7 +99,9 @@ namespace ZaltaLix.Biostatistics.Tests
         {
             KruskalWallisGroupsCollection added = Fill(new KruskalWallisGroupsCollection(), A, B, C);
             KruskalWallisGroupsCollection listed = new KruskalWallisGroupsCollection(new List<Group> { G(1, A), G(2, B), G(3, C) });
-            foreach (KruskalWallisGroupsCollection kw in new[] { added, listed })
+            KruskalWallisGroupsCollection ranged = new KruskalWallisGroupsCollection();
+            ranged.AddRange(new List<Group> { G(1, A), G(2, B), G(3, C) });
+            foreach (KruskalWallisGroupsCollection kw in new[] { added, listed, ranged })
             {
                 Assert.Equal(18, kw.N());
                 Near(12.173, kw.H(), 3);
@@ -115,6 +120,21 @@ namespace ZaltaLix.Biostatistics.Tests
             Assert.Throws<BiostatisticsException>(() => f.Add(G(4, 1m, 2m)));
         }
 
+        /// <summary>
+        /// Ranks of 14 subjects under 3 treatments (statistic 13.0), and of 13 and 14 subjects under
+        /// 4 treatments (8.908 and 7.714), each between two levels of its row of the table.
+        /// </summary>
+        [Fact]
+        public void FriedmanCriticalValuesFollowTheTable()
+        {
+            Assert.Equal(0.002m, Fill(new FriedmanGroupsCollection(), Values("1 1 1 2 1 1 3 1 2 1 1 1 1 1"),
+                Values("2 3 2 1 2 2 2 2 3 2 2 2 2 2"), Values("3 2 3 3 3 3 1 3 1 3 3 3 3 3")).CriticalValue());
+            Assert.Equal(0.05m, Fill(new FriedmanGroupsCollection(), Values("1 3 1 2 1 1 3 3 2 2 2 1 1"), Values("2 2 3 3 3 2 2 2 1 4 1 3 2"),
+                Values("3 1 2 1 4 3 1 4 3 3 3 4 3"), Values("4 4 4 4 2 4 4 1 4 1 4 2 4")).CriticalValue());
+            Assert.Equal(0.1m, Fill(new FriedmanGroupsCollection(), Values("2 1 3 2 1 1 3 3 3 1 1 2 2 1"), Values("1 3 2 3 3 2 2 2 4 2 2 3 1 2"),
+                Values("3 2 1 1 4 3 1 4 2 3 3 4 4 3"), Values("4 4 4 4 2 4 4 1 1 4 4 1 3 4")).CriticalValue());
+        }
+
         [Fact]
         public void FriedmanCriticalValueOutsideTheTableIsAMessage()
         {
@@ -130,6 +150,7 @@ namespace ZaltaLix.Biostatistics.Tests
             Assert.Equal(57m, mw.t());
             Near(0.0051, mw.pT().Value, 4);
             Assert.Throws<BiostatisticsException>(() => mw.Add(G(3, C)));
+            Assert.Throws<BiostatisticsException>(() => new MannWhitneyGroupsCollection().AddRange(new List<Group> { G(1, A), G(2, B), G(3, C) }));
             Assert.Throws<BiostatisticsException>(() => new MannWhitneyGroupsCollection().U());
         }
 
@@ -146,6 +167,12 @@ namespace ZaltaLix.Biostatistics.Tests
             Near(0.615, w.p(), 3);
             Assert.Equal(0.2m, w.CriticalValue());
             Assert.Throws<BiostatisticsException>(() => Fill(new WilcoxonGroupsCollection(), A, new[] { 1m }));
+            // 55 differences of 1 to 55, those of 3 and 43 to 55 negative: T- = 640, between the
+            // table's 0.1 and 0.2 levels.
+            WilcoxonGroupsCollection large = Fill(new WilcoxonGroupsCollection(),
+                Enumerable.Range(1, 55).Select(i => (decimal)(i == 3 || i >= 43 ? -i : i)).ToArray(), new decimal[55]);
+            Assert.Equal(640m, large.Tminus());
+            Assert.Equal(0.2m, large.CriticalValue());
         }
 
         [Fact]
@@ -187,6 +214,9 @@ namespace ZaltaLix.Biostatistics.Tests
             Assert.Equal(0.627, double.Parse(s.p()), 3);
             SpearmanRankSumGroupsCollection few = Fill(new SpearmanRankSumGroupsCollection(), new[] { 1m, 2m, 3m, 4m }, new[] { 1m, 3m, 2m, 4m });
             Assert.Throws<BiostatisticsException>(() => few.p());
+            // Six pairs reach the tabled critical values 0.886 and 0.943 exactly (31/35 and 33/35).
+            Assert.Equal("< 0.05", Fill(new SpearmanRankSumGroupsCollection(), Values("1 2 3 4 5 6"), Values("2 1 4 3 5 6")).p());
+            Assert.Equal("< 0.02", Fill(new SpearmanRankSumGroupsCollection(), Values("1 2 3 4 5 6"), Values("2 1 3 4 5 6")).p());
         }
 
         [Fact]
@@ -265,6 +295,10 @@ namespace ZaltaLix.Biostatistics.Tests
             Near(2.079, z.Z(), 3);
             Near(0.0376, z.p(), 4);
             Assert.Throws<BiostatisticsException>(() => new ZTest(1, 22, 0.5m, 0.5m));
+            // The limits take the standard error of each proportion, not the pooled one.
+            ZTest apart = new ZTest(100, 100, 0.9m, 0.1m);
+            Near(0.7168, apart.ConfidenceLevelLowerLimit(), 4);
+            Near(0.8832, apart.ConfidenceLevelUpperLimit(), 4);
         }
     }
 }
