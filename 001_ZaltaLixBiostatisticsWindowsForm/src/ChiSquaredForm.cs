@@ -206,13 +206,13 @@ namespace ZaltaLix.Biostatistics.WindowsForms
 						// look for a bottom-most cell in the column to the left of the current cell
 					else 
 					{
-						// Assumes [p.X-1,0] exists. If it is null, i is 0 and the i-1 index below
-						// is out of range.
+						// When [p.X-1,0] is null (a file's blank field), i is 0 and that cell is
+						// created.
 						for (int i = 0; i < RowCount; i++)
 							if (this.positiveIntegerTextBoxArray[p.X-1,i]  == null)
 							{
 									// as soon as we find one, if it has not text, set it focus
-								if (this.positiveIntegerTextBoxArray[p.X-1,i-1].Text.Length == 0)
+								if (i > 0 && this.positiveIntegerTextBoxArray[p.X-1,i-1].Text.Length == 0)
 								{
 									this.positiveIntegerTextBoxArray[p.X-1,i-1].Focus();
 								}
@@ -231,8 +231,10 @@ namespace ZaltaLix.Biostatistics.WindowsForms
 					// this cell is at the top of the cell grid, do nothing
 					if (p.Y == 0)
 						return;
-						// otherwise, it has to exist (if not, you wouldn't have focus)
-						// set focus to it
+						// otherwise, set focus to it; a file's blank field leaves no cell there, so
+						// create it first
+					if (this.positiveIntegerTextBoxArray[p.X,p.Y-1] == null)
+						this.AddPositiveIntegerTextBox(p.X, p.Y-1, new KeyDownHandlerDelegate(KeyDownHandler));
 					this.positiveIntegerTextBoxArray[p.X,p.Y-1].Focus();
 					break;
 				}
@@ -316,8 +318,8 @@ namespace ZaltaLix.Biostatistics.WindowsForms
 			// Passes the text boxes themselves; ChiSquaredArray reads their values.
 			oChiSquaredArray.Add(ColumnCount,RowCount,this.positiveIntegerTextBoxArray);
 
-			ChiSquaredReport oReport = new ChiSquaredReport(oChiSquaredArray);
-			oReport.ShowDialog();
+			using (ChiSquaredReport oReport = new ChiSquaredReport(oChiSquaredArray))
+				oReport.ShowDialog();
 		}
 
 		protected override void openFile_Click(object sender, System.EventArgs e)
@@ -340,10 +342,13 @@ namespace ZaltaLix.Biostatistics.WindowsForms
 				bool bExtraneousData = false;
 				// after user has selected a file, read it in
 
-				// first clear out any existing text boxes
+				// first clear out any existing text boxes, releasing their window handles
 				for (int i = 0; i < ColumnCount; i++)
 					for (int j = 0; j < RowCount; j++)
+					{
+						this.positiveIntegerTextBoxArray[i,j]?.Dispose();
 						this.positiveIntegerTextBoxArray[i,j] = null;
+					}
 
 				// Both the array and the panel are cleared, so the two stay in step before the
 				// cells are recreated from the file.
@@ -432,6 +437,7 @@ namespace ZaltaLix.Biostatistics.WindowsForms
 							if (this.positiveIntegerTextBoxArray[i,j] != null  && this.positiveIntegerTextBoxArray[i,j].Text.Length == 0)
 							{
 								this.pnlTextBoxes.Controls.Remove(this.positiveIntegerTextBoxArray[i,j]);
+								this.positiveIntegerTextBoxArray[i,j].Dispose();
 								this.positiveIntegerTextBoxArray[i,j] = null;
 							}
 
@@ -446,29 +452,27 @@ namespace ZaltaLix.Biostatistics.WindowsForms
 			this.saveFileDialog.Filter = "comma delimited files|*.csv";
 			this.saveFileDialog.DefaultExt = "csv";
 			this.saveFileDialog.AddExtension = true;
-			this.saveFileDialog.ShowDialog();
+			DialogResult dlgResult = this.saveFileDialog.ShowDialog();
 			
-			if (this.saveFileDialog.FileName != "")
+			if (this.saveFileDialog.FileName != "" && dlgResult != DialogResult.Cancel)
 			{
 					int iMaxWidth = 0;
 					int iMaxHeight = 0;
 
-					// The saved width is the number of columns before the first column without a
-					// row-0 cell.
-					for (iMaxWidth = 0; iMaxWidth < ColumnCount; iMaxWidth++)
-						if (this.positiveIntegerTextBoxArray[iMaxWidth,0] == null)
-							break;
+					// The saved width runs to the last column that holds a cell; a file's blank
+					// fields leave gaps, which are written as empty fields.
+					for (int i = 0; i < ColumnCount; i++)
+						for (int j = 0; j < RowCount; j++)
+							if (this.positiveIntegerTextBoxArray[i,j] != null && i >= iMaxWidth)
+								iMaxWidth = i + 1;
 
 					for (int i = 0; i < iMaxWidth; i++)
 					{
-						int j;
-						for (j = 0; j < RowCount; j++)
-							if (this.positiveIntegerTextBoxArray[i,j] == null)
-								break;
-						// The saved height is the longest column; shorter columns are written as
-						// empty fields.
-						if (j > iMaxHeight)
-							iMaxHeight = j;
+						// The saved height runs to the lowest cell of any column; shorter columns and
+						// gaps are written as empty fields.
+						for (int j = 0; j < RowCount; j++)
+							if (this.positiveIntegerTextBoxArray[i,j] != null && j >= iMaxHeight)
+								iMaxHeight = j + 1;
 					}
 
 				string[,] strngArray;

@@ -104,8 +104,8 @@ namespace ZaltaLix.Biostatistics.WindowsForms
 			for (int i = 0; i < this.ColumnCount; ++i)
 			{
 				// Only cells that exist and hold a decimal are collected. Blank or non-numeric
-				// cells are dropped, so a column with gaps is packed together and loses its row
-				// positions.
+				// cells below a column's last value are dropped; one above a value stops the
+				// calculation, since the columns pair by row.
 				List<NumericTextBox> tempList = new List<NumericTextBox>();
 				for (int j = 0; j < this.RowCount; ++j)
 				{
@@ -115,6 +115,8 @@ namespace ZaltaLix.Biostatistics.WindowsForms
 					if (arrayNumericTextBoxes[i,j] != null 
 						&& DecMath.IsDecimal(arrayNumericTextBoxes[i,j].Text))
 					{
+						if (this.BlankCellAbove(i, j, tempList.Count))
+							return;
 						tempList.Add(arrayNumericTextBoxes[i,j]);
 					}
 				}//end for j

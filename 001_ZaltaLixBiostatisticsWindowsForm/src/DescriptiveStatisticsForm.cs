@@ -75,7 +75,8 @@ namespace ZaltaLix.Biostatistics.WindowsForms
 		{
 			GroupsCollection groups = ColumnGroups();
 			if (groups != null)
-				new DescriptiveStatisticsReport(groups).ShowDialog();
+				using (DescriptiveStatisticsReport report = new DescriptiveStatisticsReport(groups))
+					report.ShowDialog();
 		}
 
 		/// <summary>

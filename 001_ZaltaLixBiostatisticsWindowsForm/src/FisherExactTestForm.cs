@@ -41,7 +41,8 @@ namespace ZaltaLix.Biostatistics.WindowsForms
             }
             FisherExactArray array = new FisherExactArray();
             array.Add(base.ColumnCount, base.RowCount, this.positiveIntegerTextBoxArray);
-            new FisherExactReport(array).ShowDialog();
+            using (FisherExactReport report = new FisherExactReport(array))
+                report.ShowDialog();
         }
     }
 }

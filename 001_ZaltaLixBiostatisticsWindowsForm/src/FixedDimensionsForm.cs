@@ -254,7 +254,8 @@ namespace ZaltaLix.Biostatistics.WindowsForms
             CorrelationRegressionGroupsCollection collection = new CorrelationRegressionGroupsCollection();
             bool flag = false;
             // Each column becomes one group made only of cells that parse as decimals; blank or
-            // unparsable cells are skipped, not counted as zero.
+            // unparsable cells below its last value are skipped, not counted as zero, and one
+            // above a value stops the calculation, since X and Y pair by row.
             for (int i = 0; i < base.ColumnCount; i++)
             {
                 List<NumericTextBox> list = new List<NumericTextBox>();
@@ -262,6 +263,8 @@ namespace ZaltaLix.Biostatistics.WindowsForms
                 {
                     if ((this.arrayNumericTextBoxes[i, j] != null) && (DecMath.IsDecimal(this.arrayNumericTextBoxes[i, j].Text)))
                     {
+                        if (this.BlankCellAbove(i, j, list.Count))
+                            return;
                         list.Add(this.arrayNumericTextBoxes[i, j]);
                     }
                 }
@@ -315,8 +318,8 @@ namespace ZaltaLix.Biostatistics.WindowsForms
                 }
                 else
                 {
-                    CorrelationRegressionReport report = new CorrelationRegressionReport(collection);
-                    report.ShowDialog();
+                    using (CorrelationRegressionReport report = new CorrelationRegressionReport(collection))
+                        report.ShowDialog();
                 }
             }
         }

@@ -88,6 +88,8 @@ namespace ZaltaLix.Biostatistics.WindowsForms
                 {
                     if ((this.arrayNumericTextBoxes[i, j] != null) && (DecMath.IsDecimal(this.arrayNumericTextBoxes[i, j].Text)))
                     {
+                        if (this.BlankCellAbove(i, j, list.Count))
+                            return;
                         list.Add(this.arrayNumericTextBoxes[i, j]);
                     }
                 }

@@ -134,7 +134,8 @@ namespace ZaltaLix.Biostatistics.WindowsForms
 				
 			//	Open an instance of the Descriptive Statistics Form with the 
 			//	supplied Groups.
-			new OneWayANOVAReport (gc).ShowDialog();
+			using (OneWayANOVAReport report = new OneWayANOVAReport (gc))
+				report.ShowDialog();
 		}
 		public ColumnData mANOVAGroupValidator(TextBox[] lstTextBoxes, int iColumn)
 		{

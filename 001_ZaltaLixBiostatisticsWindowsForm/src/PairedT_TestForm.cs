@@ -31,6 +31,8 @@ namespace ZaltaLix.Biostatistics.WindowsForms
                 {
                     if ((this.realTextBoxArray[i, j] != null) && (DecMath.IsDecimal(this.realTextBoxArray[i, j].Text)))
                     {
+                        if (this.BlankCellAbove(i, j, list.Count))
+                            return;
                         list.Add(this.realTextBoxArray[i, j]);
                     }
                 }
@@ -84,8 +86,8 @@ namespace ZaltaLix.Biostatistics.WindowsForms
                 }
                 else
                 {
-                    PairedT_TestReport report = new PairedT_TestReport(collection);
-                    report.ShowDialog();
+                    using (PairedT_TestReport report = new PairedT_TestReport(collection))
+                        report.ShowDialog();
                 }
             }
         }
@@ -95,6 +97,13 @@ namespace ZaltaLix.Biostatistics.WindowsForms
         {
             ColumnData data = new ColumnData();
             data.SetColumnState(Status.GROUP_VALID);
+            // An empty column is skipped by calculate_Click.
+            if (arrayTextBoxes.Length == 0)
+            {
+                data.SetColumnState(Status.GROUP_UNINITIALIZED);
+                data.SetIsValid(false);
+                return data;
+            }
             // Fewer than 3 pairs gives too few degrees of freedom to be useful, so the column is
             // flagged and a message is shown.
             if (arrayTextBoxes.Length < 3)

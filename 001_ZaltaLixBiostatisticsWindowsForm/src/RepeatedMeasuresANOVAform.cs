@@ -71,9 +71,9 @@ namespace ZaltaLix.Biostatistics.WindowsForms
             }
             SA.RepeatedMeasuresANOVAGroupsCollection oRepeatedMeasuresANOVAGroupsCollection = 
                 new SA.RepeatedMeasuresANOVAGroupsCollection(groupsCollection);
-            RepeatedMeasuresANOVAReport oReport = 
-                new RepeatedMeasuresANOVAReport(oRepeatedMeasuresANOVAGroupsCollection);
-            oReport.ShowDialog();
+            using (RepeatedMeasuresANOVAReport oReport = 
+                new RepeatedMeasuresANOVAReport(oRepeatedMeasuresANOVAGroupsCollection))
+                oReport.ShowDialog();
         }
     }
 }

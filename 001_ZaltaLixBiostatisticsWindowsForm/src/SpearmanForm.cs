@@ -29,7 +29,11 @@ namespace ZaltaLix.Biostatistics.WindowsForms
 				List<NumericTextBox> list = new List<NumericTextBox>();
 				for (int j = 0; j < base.RowCount; j++)
 					if (DecMath.IsDecimal(this.arrayNumericTextBoxes[i, j].Text))
+					{
+						if (this.BlankCellAbove(i, j, list.Count))
+							return;
 						list.Add(this.arrayNumericTextBoxes[i, j]);
+					}
 				// The validator shows its own message for a column of fewer than 3 values.
 				Group group = new Group((short)(i + 1), list.ToArray(), this.dGroupValidator, i);
 				if (group.GroupStatus() != Status.GROUP_VALID)
@@ -44,7 +48,8 @@ namespace ZaltaLix.Biostatistics.WindowsForms
 					return;
 				}
 			}
-			new SpearmanReport(collection).ShowDialog();
+			using (SpearmanReport report = new SpearmanReport(collection))
+				report.ShowDialog();
 		}
 	}
 

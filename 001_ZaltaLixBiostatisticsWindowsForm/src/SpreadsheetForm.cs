@@ -138,6 +138,20 @@ namespace ZaltaLix.Biostatistics.WindowsForms
 			(arrayNumericTextBoxes[p.X, p.Y] ?? AddTextBox(p.X, p.Y, tbNumeric.GetType())).Focus();
 		}
 
+		/// <summary>
+		/// On a sheet whose rows are subjects, the value in [column, row] is to be the count-th of its
+		/// column: fewer values above it mean a blank cell among them, which would pair the values below
+		/// it with the wrong subjects. That gets a message and true.
+		/// </summary>
+		protected bool BlankCellAbove(int column, int row, int count)
+		{
+			if (count == row)
+				return false;
+			MessageBox.Show("Group " + (column + 1) + " has a blank cell in row " + (count + 1) + ".",
+				"Spreadsheet Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+			return true;
+		}
+
 		protected virtual void calculate_Click(object sender, EventArgs e)
 		{
 		}

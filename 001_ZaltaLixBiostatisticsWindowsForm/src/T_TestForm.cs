@@ -26,7 +26,8 @@ namespace ZaltaLix.Biostatistics.WindowsForms
 					MessageBoxButtons.OK, MessageBoxIcon.Error);
 				return;
 			}
-			new T_TestReport(groups).ShowDialog();
+			using (T_TestReport report = new T_TestReport(groups))
+				report.ShowDialog();
 		}
 	}
 }

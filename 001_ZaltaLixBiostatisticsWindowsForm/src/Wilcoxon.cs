@@ -81,10 +81,12 @@ namespace ZaltaLix.Biostatistics.WindowsForms
 				List<NumericTextBox> TextBoxes = new List<NumericTextBox>();
 				for (int iRowNumber = 0; iRowNumber < this.RowCount; iRowNumber++)
 				{
-					// Blank or non-decimal cells are skipped, so a column's count is the number of
-					// numeric entries, not its last row.
+					// Blank or non-decimal cells below a column's last value are skipped; one above a
+					// value stops the calculation, since the columns pair by row.
 					if ((this.arrayNumericTextBoxes[iColumnNumber, iRowNumber] != null) && (DecMath.IsDecimal(this.arrayNumericTextBoxes[iColumnNumber, iRowNumber].Text)))
 					{
+						if (this.BlankCellAbove(iColumnNumber, iRowNumber, TextBoxes.Count))
+							return;
 						TextBoxes.Add(this.arrayNumericTextBoxes[iColumnNumber, iRowNumber]);
 					}
 				}

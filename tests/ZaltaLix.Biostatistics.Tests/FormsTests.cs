@@ -273,6 +273,52 @@ namespace ZaltaLix.Biostatistics.Tests
             });
         }
 
+        /// <summary>
+        /// A file with blank fields leaves gaps in the chi-squared grid: Save writes every value back
+        /// in its place, the arrows move into the gaps, and a cancelled Save leaves the file alone.
+        /// </summary>
+        [Fact]
+        public void ChiSquaredSheetKeepsTheGapsOfAFile()
+        {
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".csv"), saved = Path.ChangeExtension(path, ".saved.csv");
+            string[] lines = { "1,,7", ",,", "3,,9" };
+            System.IO.File.WriteAllLines(path, lines);
+            WithMainWindow(main =>
+            {
+                Form sheet = Menu(main, "Chi-Squared...", Dimensions("3", "3"));
+                Answer(() => Button(sheet, "Open").PerformClick(), File(path, "Open"));
+                Answer(() => Button(sheet, "Save").PerformClick(), File(saved, "Save"));
+                Assert.Equal(lines, System.IO.File.ReadAllLines(saved));
+
+                Press(Cell(sheet, 0, 2), Keys.Up);
+                Press(Cell(sheet, 2, 2), Keys.Left);
+                Cell(sheet, 0, 1).Text = "2";
+                Cell(sheet, 1, 0).Text = "4";
+                Answer(() => Button(sheet, "Save").PerformClick(), form => Button(form, "Cancel").PerformClick());
+                Assert.Equal(lines, System.IO.File.ReadAllLines(saved));
+            });
+        }
+
+        /// <summary>
+        /// On the sheets whose rows are subjects, a blank cell among a column's values would pair the
+        /// values below it with the wrong subjects: the sheet says so instead of calculating.
+        /// </summary>
+        [Fact]
+        public void PairedSheetsRefuseABlankCellAmongTheValues()
+        {
+            WithMainWindow(main =>
+            {
+                foreach (Func<Form> open in new Func<Form>[] { () => Menu(main, "Paired t-Test"), () => Menu(main, "Wilcoxon Signed Rank Test"),
+                    () => Menu(main, "Friedman Test"), () => Menu(main, "Cochran Q Test"),
+                    () => Menu(main, "Correlation and Regression...", Dimensions("2", "4")), () => Menu(main, "Spearman Rank Order...", Dimensions("2", "4")) })
+                {
+                    Form sheet = open();
+                    Type(sheet, Values("1  0 1"), Values("0 1  1"));
+                    Shows(Calculate(sheet), "Spreadsheet Error");
+                }
+            });
+        }
+
         [Fact]
         public void MistakesGetTheirMessages()
         {
