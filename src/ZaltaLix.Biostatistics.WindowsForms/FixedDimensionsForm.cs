@@ -1,7 +1,6 @@
 namespace ZaltaLix.Biostatistics.WindowsForms
 {
     using System;
-    using System.Collections;
     using System.Collections.Generic;
     using System.Drawing;
     using System.IO;
@@ -61,8 +60,8 @@ namespace ZaltaLix.Biostatistics.WindowsForms
             this.pnlRowNumbers.SuspendLayout();
             base.SuspendLayout();
             base.Location = new Point(0, 0);
-            this.pnlColumnHeadings.Size = new Size(NumericTextBox.NumericTextBoxSize.Width * base.ColumnCount, 18);
-            this.pnlRowNumbers.Size = new Size(0x25, NumericTextBox.NumericTextBoxSize.Height * base.RowCount);
+            this.pnlColumnHeadings.Size = new Size(NumericTextBox.NumericTextBoxSize.Width * base.ColumnCount, ColumnLabel.ColumnLabelSize.Height);
+            this.pnlRowNumbers.Size = new Size(RowLabel.RowLabelSize.Width, NumericTextBox.NumericTextBoxSize.Height * base.RowCount);
             for (int i = 0; i < base.RowCount; i++)
             {
                 this.pnlRowNumbers.Controls.Add(new RowLabel((i + 1).ToString(), 0, i * NumericTextBox.NumericTextBoxSize.Height));
@@ -84,21 +83,20 @@ namespace ZaltaLix.Biostatistics.WindowsForms
             this.arrayNumericTextBoxes[0, 0].Focus();
             // Requires the form to be hosted in a parent; the size it gets is capped by the
             // parent's client area.
-            Size clientSize = base.Parent.ClientSize;
-            int width = clientSize.Width;
+            int width = base.Parent.ClientSize.Width;
             int height = base.Parent.ClientSize.Height;
             // The form shrinks to fit a small grid but never grows past the parent. For example, a
             // 2-column grid needs the row label width, two column label widths and 27 more pixels;
             // if that is under the parent width, it is used.
-            int minForCPU = RowLabel.RowLabelSize.Width + (base.ColumnCount * ColumnLabel.ColumnLabelSize.Width) + 0x1b;
-            int num3 = ColumnLabel.ColumnLabelSize.Height + (base.RowCount * RowLabel.RowLabelSize.Height) + 0x49;
-            if (minForCPU < width)
+            int gridWidth = RowLabel.RowLabelSize.Width + (base.ColumnCount * ColumnLabel.ColumnLabelSize.Width) + 27;
+            int gridHeight = ColumnLabel.ColumnLabelSize.Height + (base.RowCount * RowLabel.RowLabelSize.Height) + 73;
+            if (gridWidth < width)
             {
-                width = minForCPU;
+                width = gridWidth;
             }
-            if (num3 < height)
+            if (gridHeight < height)
             {
-                height = num3;
+                height = gridHeight;
             }
             base.Size = new Size(width, height);
             // The table layout is resumed last, after the final size is set, so it lays out only
@@ -111,7 +109,7 @@ namespace ZaltaLix.Biostatistics.WindowsForms
         {
             base.SuspendLayout();
             base.AutoScaleDimensions = new SizeF(6f, 13f);
-            base.ClientSize = new Size(0x222, 0x1b1);
+            base.ClientSize = new Size(546, 433);
             base.Name = "FixedDimensionsForm";
             base.ResumeLayout(false);
         }
@@ -156,29 +154,29 @@ namespace ZaltaLix.Biostatistics.WindowsForms
                         this.arrayNumericTextBoxes[i, j].Text = "";
                     }
                 }
-                List<string> list = new List<string>();
+                List<string> lines = new List<string>();
                 using (StreamReader reader = new StreamReader(this.openFileDialog.OpenFile()))
                 {
-                    string item = "";
-                    while ((item = reader.ReadLine()) != null)
+                    string line = "";
+                    while ((line = reader.ReadLine()) != null)
                     {
-                        list.Add(item);
+                        lines.Add(line);
                     }
                 }
-                int num2 = 0;
-                int num3 = 0;
-                foreach (string str2 in list)
+                int column = 0;
+                int row = 0;
+                foreach (string line in lines)
                 {
-                    num2 = 0;
-                    using (StringReader reader2 = new StringReader(str2))
+                    column = 0;
+                    using (StringReader lineReader = new StringReader(line))
                     {
-                        string str3 = "";
+                        string field = "";
                         while (true)
                         {
                             // Read returns -1 at the end of the line; the cast to char is only
                             // used for comparisons, and -1 is checked separately below.
-                            int num4 = reader2.Read();
-                            char ch = (char) num4;
+                            int character = lineReader.Read();
+                            char ch = (char) character;
                             // For integer grids a single '.' or '-' anywhere stops the whole load,
                             // leaving the grid already cleared and partly filled.
                             if (base.TextBoxType == typeof(PositiveIntegerTextBox))
@@ -196,33 +194,33 @@ namespace ZaltaLix.Biostatistics.WindowsForms
                             // "3.5".
                             if (((base.TextBoxType == typeof(RealTextBox)) && char.IsDigit(ch)) || (((ch == '.') || (ch == '-')) && (base.TextBoxType == typeof(RealTextBox))))
                             {
-                                str3 = str3 + ch;
+                                field = field + ch;
                             }
                             if ((base.TextBoxType == typeof(PositiveIntegerTextBox)) && char.IsDigit(ch))
                             {
-                                str3 = str3 + ch;
+                                field = field + ch;
                             }
                             // End of line closes the last field, so a line "1,2" fills two
                             // columns; a trailing comma writes an empty field into the next
                             // column.
-                            if ((ch == ',') || (num4 == -1))
+                            if ((ch == ',') || (character == -1))
                             {
                                 // Fields or lines beyond the grid are counted but not written.
-                                if ((num2 < base.ColumnCount) && (num3 < base.RowCount))
+                                if ((column < base.ColumnCount) && (row < base.RowCount))
                                 {
-                                    this.arrayNumericTextBoxes[num2, num3].Text = str3;
-                                    this.arrayNumericTextBoxes[num2, num3].TextAlign = HorizontalAlignment.Right;
+                                    this.arrayNumericTextBoxes[column, row].Text = field;
+                                    this.arrayNumericTextBoxes[column, row].TextAlign = HorizontalAlignment.Right;
                                 }
-                                num2++;
-                                str3 = "";
+                                column++;
+                                field = "";
                             }
-                            if (num4 == -1)
+                            if (character == -1)
                             {
                                 break;
                             }
                         }
                     }
-                    num3++;
+                    row++;
                 }
                 this.btnCalculate.Focus();
             }
@@ -252,24 +250,24 @@ namespace ZaltaLix.Biostatistics.WindowsForms
         protected override void calculate_Click(object sender, EventArgs e)
         {            
             CorrelationRegressionGroupsCollection collection = new CorrelationRegressionGroupsCollection();
-            bool flag = false;
+            bool hasData = false;
             // Each column becomes one group made only of cells that parse as decimals; blank or
             // unparsable cells below its last value are skipped, not counted as zero, and one
             // above a value stops the calculation, since X and Y pair by row.
             for (int i = 0; i < base.ColumnCount; i++)
             {
-                List<NumericTextBox> list = new List<NumericTextBox>();
+                List<NumericTextBox> textBoxes = new List<NumericTextBox>();
                 for (int j = 0; j < base.RowCount; j++)
                 {
                     if ((this.arrayNumericTextBoxes[i, j] != null) && (DecMath.IsDecimal(this.arrayNumericTextBoxes[i, j].Text)))
                     {
-                        if (this.BlankCellAbove(i, j, list.Count))
+                        if (this.BlankCellAbove(i, j, textBoxes.Count))
                             return;
-                        list.Add(this.arrayNumericTextBoxes[i, j]);
+                        textBoxes.Add(this.arrayNumericTextBoxes[i, j]);
                     }
                 }
                 this.dGroupValidator = new GroupValidatorDelegateClass(this.mCorrelationRegressionGroupValidator);
-                Group group = new Group((short)(i + 1), list.ToArray(), this.dGroupValidator, i);
+                Group group = new Group((short)(i + 1), textBoxes.ToArray(), this.dGroupValidator, i);
                 switch (group.GroupStatus())
                 {
                     case Status.GROUP_UNINITIALIZED:
@@ -288,7 +286,7 @@ namespace ZaltaLix.Biostatistics.WindowsForms
                             System.Windows.Forms.MessageBox.Show("Groups in a Paired t-Test must have an equal number of elements.", "SpreadsheetForm Error", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
                             return; 
                         }
-                        flag = true;
+                        hasData = true;
                         continue;
                     }
 
@@ -296,7 +294,7 @@ namespace ZaltaLix.Biostatistics.WindowsForms
                         return;
                 }
             }
-            if (!flag)
+            if (!hasData)
             {
                 System.Windows.Forms.MessageBox.Show("SpreadsheetForm contains no data.", "SpreadsheetForm Error", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
             }
@@ -305,9 +303,9 @@ namespace ZaltaLix.Biostatistics.WindowsForms
                 // Only two or more valid columns produce a report; with a two-column grid, both
                 // must hold data.
                 int iOfValidGroupsInCollection = 0;
-                foreach (Group group2 in (IEnumerable)collection)
+                foreach (Group group in collection)
                 {
-                    if (group2.GroupStatus() == Status.GROUP_VALID)
+                    if (group.GroupStatus() == Status.GROUP_VALID)
                     {
                         iOfValidGroupsInCollection++;
                     }

@@ -17,7 +17,7 @@ namespace ZaltaLix.Biostatistics.WindowsForms
         {
             base.SuspendLayout();
             base.AutoScaleDimensions = new SizeF(6f, 13f);
-            base.ClientSize = new Size(0x1b9, 0x176);
+            base.ClientSize = new Size(441, 374);
             base.Name = "FriedmanForm";
             this.Text = "Friedman Test";
             base.Load += new EventHandler(this.FriedmanForm_Load);
@@ -26,8 +26,6 @@ namespace ZaltaLix.Biostatistics.WindowsForms
 
         private void FriedmanForm_Load(object sender, EventArgs e)
         {
-            int num;
-            int num2;
             // The grid is always 20 by 200, regardless of any dimensions chosen elsewhere.
             base.ColumnCount = 20;
             base.RowCount = 200;
@@ -37,15 +35,15 @@ namespace ZaltaLix.Biostatistics.WindowsForms
             this.pnlRowNumbers.SuspendLayout();
             base.SuspendLayout();
             base.Location = new Point(0, 0);
-            this.pnlColumnHeadings.Size = new Size(NumericTextBox.NumericTextBoxSize.Width * base.ColumnCount, 18);
-            this.pnlRowNumbers.Size = new Size(0x25, NumericTextBox.NumericTextBoxSize.Height * base.RowCount);
-            for (num = 0; num < base.ColumnCount; num++)
+            this.pnlColumnHeadings.Size = new Size(NumericTextBox.NumericTextBoxSize.Width * base.ColumnCount, ColumnLabel.ColumnLabelSize.Height);
+            this.pnlRowNumbers.Size = new Size(RowLabel.RowLabelSize.Width, NumericTextBox.NumericTextBoxSize.Height * base.RowCount);
+            for (int i = 0; i < base.ColumnCount; i++)
             {
-                this.pnlColumnHeadings.Controls.Add(new ColumnLabel("T " + (num + 1).ToString(), num * NumericTextBox.NumericTextBoxSize.Width, 0));
+                this.pnlColumnHeadings.Controls.Add(new ColumnLabel("T " + (i + 1).ToString(), i * NumericTextBox.NumericTextBoxSize.Width, 0));
             }
-            for (num2 = 0; num2 < base.RowCount; num2++)
+            for (int j = 0; j < base.RowCount; j++)
             {
-                this.pnlRowNumbers.Controls.Add(new RowLabel((num2 + 1).ToString(), 0, num2 * NumericTextBox.NumericTextBoxSize.Height));
+                this.pnlRowNumbers.Controls.Add(new RowLabel((j + 1).ToString(), 0, j * NumericTextBox.NumericTextBoxSize.Height));
             }
             this.arrayNumericTextBoxes = new NumericTextBox[base.ColumnCount, base.RowCount];
             // Only the first cell is created here; the rest are created lazily, which is why the
@@ -56,18 +54,17 @@ namespace ZaltaLix.Biostatistics.WindowsForms
             this.pnlTextBoxes.ResumeLayout(true);
             base.ResumeLayout(true);
             this.arrayNumericTextBoxes[0, 0].Focus();
-            Size clientSize = base.Parent.ClientSize;
-            int width = clientSize.Width;
+            int width = base.Parent.ClientSize.Width;
             int height = base.Parent.ClientSize.Height;
-            int minForCPU = RowLabel.RowLabelSize.Width + (base.ColumnCount * ColumnLabel.ColumnLabelSize.Width) + 0x1b;
-            int num5 = ColumnLabel.ColumnLabelSize.Height + (base.RowCount * RowLabel.RowLabelSize.Height) + 0x49;
-            if (minForCPU < width)
+            int gridWidth = RowLabel.RowLabelSize.Width + (base.ColumnCount * ColumnLabel.ColumnLabelSize.Width) + 27;
+            int gridHeight = ColumnLabel.ColumnLabelSize.Height + (base.RowCount * RowLabel.RowLabelSize.Height) + 73;
+            if (gridWidth < width)
             {
-                width = minForCPU;
+                width = gridWidth;
             }
-            if (num5 < height)
+            if (gridHeight < height)
             {
-                height = num5;
+                height = gridHeight;
             }
             base.Size = new Size(width, height);
             this.tableLayoutPanel.ResumeLayout(true);
@@ -83,18 +80,18 @@ namespace ZaltaLix.Biostatistics.WindowsForms
             // UNINITIALIZED and are left out.
             for (int i = 0; i < base.ColumnCount; i++)
             {
-                List<NumericTextBox> list = new List<NumericTextBox>();
+                List<NumericTextBox> textBoxes = new List<NumericTextBox>();
                 for (int j = 0; j < base.RowCount; j++)
                 {
                     if ((this.arrayNumericTextBoxes[i, j] != null) && (DecMath.IsDecimal(this.arrayNumericTextBoxes[i, j].Text)))
                     {
-                        if (this.BlankCellAbove(i, j, list.Count))
+                        if (this.BlankCellAbove(i, j, textBoxes.Count))
                             return;
-                        list.Add(this.arrayNumericTextBoxes[i, j]);
+                        textBoxes.Add(this.arrayNumericTextBoxes[i, j]);
                     }
                 }
                 this.dGroupValidator = new GroupValidatorDelegateClass(this.mGroupValidator);
-                Group group = new Group((short)(i + 1), list.ToArray(), this.dGroupValidator, i);
+                Group group = new Group((short)(i + 1), textBoxes.ToArray(), this.dGroupValidator, i);
                 if (group.GroupStatus() == Status.GROUP_VALID)
                 {
                     try

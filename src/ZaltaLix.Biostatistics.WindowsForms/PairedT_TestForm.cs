@@ -1,7 +1,6 @@
 namespace ZaltaLix.Biostatistics.WindowsForms
 {
     using System;
-    using System.Collections;
     using System.Collections.Generic;
     using System.Diagnostics.CodeAnalysis;
     using System.Drawing;
@@ -23,23 +22,23 @@ namespace ZaltaLix.Biostatistics.WindowsForms
         protected override void calculate_Click(object sender, EventArgs e)
         {
             PairedT_TestGroupsCollection collection = new PairedT_TestGroupsCollection();
-            bool flag = false;
+            bool hasData = false;
             for (int i = 0; i < base.ColumnCount; i++)
             {
-                List<RealTextBox> list = new List<RealTextBox>();
+                List<RealTextBox> textBoxes = new List<RealTextBox>();
                 for (int j = 0; j < base.RowCount; j++)
                 {
                     if ((this.realTextBoxArray[i, j] != null) && (DecMath.IsDecimal(this.realTextBoxArray[i, j].Text)))
                     {
-                        if (this.BlankCellAbove(i, j, list.Count))
+                        if (this.BlankCellAbove(i, j, textBoxes.Count))
                             return;
-                        list.Add(this.realTextBoxArray[i, j]);
+                        textBoxes.Add(this.realTextBoxArray[i, j]);
                     }
                 }
                 // Each column is kept only if it has at least 3 decimal values; empty columns are
                 // skipped.
                 this.dGroupValidator = new GroupValidatorDelegateClass(this.mPairedT_TestGroupValidator);
-                Group group = new Group((short)(i + 1), list.ToArray(), this.dGroupValidator, i);
+                Group group = new Group((short)(i + 1), textBoxes.ToArray(), this.dGroupValidator, i);
                 switch (group.GroupStatus())
                 {
                     case Status.GROUP_UNINITIALIZED:
@@ -58,7 +57,7 @@ namespace ZaltaLix.Biostatistics.WindowsForms
                             MessageBox.Show("Groups in a Paired t-Test must have an equal number of elements.", "Spreadsheet Error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
                             return;
                         }
-                        flag = true;
+                        hasData = true;
                         continue;
                     }
 
@@ -66,21 +65,21 @@ namespace ZaltaLix.Biostatistics.WindowsForms
                         return;
                 }
             }
-            if (!flag)
+            if (!hasData)
             {
                 MessageBox.Show("SpreadsheetForm contains no data.", "SpreadsheetForm Error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
             }
             else
             {
-                int num3 = 0;
-                foreach (Group group2 in (IEnumerable) collection)
+                int validGroups = 0;
+                foreach (Group group in collection)
                 {
-                    if (group2.GroupStatus() == Status.GROUP_VALID)
+                    if (group.GroupStatus() == Status.GROUP_VALID)
                     {
-                        num3++;
+                        validGroups++;
                     }
                 }
-                if (num3 < 2)
+                if (validGroups < 2)
                 {
                     MessageBox.Show("The Paired t-Test requires two Groups.", "SpreadsheetForm Error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
                 }
@@ -134,7 +133,7 @@ namespace ZaltaLix.Biostatistics.WindowsForms
                 control.Dispose();
             }
             this.ColumnHeadingsPanel.ResumeLayout(true);
-            this.ColumnHeadingsPanel.Size = new Size(NumericTextBox.NumericTextBoxSize.Width * base.ColumnCount, 18);
+            this.ColumnHeadingsPanel.Size = new Size(NumericTextBox.NumericTextBoxSize.Width * base.ColumnCount, ColumnLabel.ColumnLabelSize.Height);
             for (int j = 0; j < base.ColumnCount; j++)
             {
                 this.ColumnHeadingsPanel.Controls.Add(new ColumnLabel("Trial " + (j + 1).ToString(), j * NumericTextBox.NumericTextBoxSize.Width, 0));
@@ -155,7 +154,7 @@ namespace ZaltaLix.Biostatistics.WindowsForms
         private void InitializeComponent()
         {
             base.SuspendLayout();
-            this.ColumnHeadingsPanel.Size = new Size(150, 0x12);
+            this.ColumnHeadingsPanel.Size = new Size(150, 18);
             base.AutoScaleDimensions = new SizeF(6f, 13f);
             base.AutoScaleMode = AutoScaleMode.Font;
             base.ClientSize = new Size(680, 470);

@@ -30,12 +30,12 @@ namespace ZaltaLix.Biostatistics.WindowsForms
             this.textBox.Text = this.textBox.Text + string.Format("{0,5}{1,15}{2,14}{3,14}{4,14}\n", new object[] { "-----", "---", "-------", "-----------", "----------" });
             // Assumes exactly two groups in order; the form guarantees at least two before opening
             // this report.
-            Group group = base.groupsList[0];
-            Group group2 = base.groupsList[1];
-            this.textBox.Text = this.textBox.Text + string.Format("{0,5}{1,14}{2,14:N3}{3,14:N3}{4,14:N3}\n", new object[] { group.Number(), group.n(), group.Mean(), group.SampleStandardDeviation(), group.StandardErrorOfMean() });
-            this.textBox.Text = this.textBox.Text + string.Format("{0,5}{1,14}{2,14:N3}{3,14:N3}{4,14:N3}\n", new object[] { group2.Number(), group2.n(), group2.Mean(), group2.SampleStandardDeviation(), group2.StandardErrorOfMean() });
+            Group groupA = base.groupsList[0];
+            Group groupB = base.groupsList[1];
+            this.textBox.Text = this.textBox.Text + string.Format("{0,5}{1,14}{2,14:N3}{3,14:N3}{4,14:N3}\n", new object[] { groupA.Number(), groupA.n(), groupA.Mean(), groupA.SampleStandardDeviation(), groupA.StandardErrorOfMean() });
+            this.textBox.Text = this.textBox.Text + string.Format("{0,5}{1,14}{2,14:N3}{3,14:N3}{4,14:N3}\n", new object[] { groupB.Number(), groupB.n(), groupB.Mean(), groupB.SampleStandardDeviation(), groupB.StandardErrorOfMean() });
             // Gives the absolute difference of the two means, so it never shows a sign.
-            this.textBox.Text = this.textBox.Text + string.Format("{0,23}{1,10:N3}\n\n", "Difference:  ", ZaltaLix.Biostatistics.DecMath.Abs(group.Mean() - group2.Mean()));
+            this.textBox.Text = this.textBox.Text + string.Format("{0,23}{1,10:N3}\n\n", "Difference:  ", ZaltaLix.Biostatistics.DecMath.Abs(groupA.Mean() - groupB.Mean()));
             this.textBox.Text = this.textBox.Text + string.Format("{0}{1,9:N3}\n", "                     Sum of the Differences Between the Means: ", this.PTGL.SumOfDifferences());
             this.textBox.Text = this.textBox.Text + string.Format("{0}{1,9:N3}\n", "                    Mean of the Differences Between the Means: ", this.PTGL.MeanOfDifferences());
             this.textBox.Text = this.textBox.Text + string.Format("{0}{1,9:N3}\n", " Sum of Squared Deviates of the Differences Between the Means: ", this.PTGL.SumOfSquaredDeviatesOfDifferences());
