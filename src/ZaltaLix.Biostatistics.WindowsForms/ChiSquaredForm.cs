@@ -86,7 +86,7 @@ namespace ZaltaLix.Biostatistics.WindowsForms
 
 			// One heading per column, each one text box wide, so the headings line up with the
 			// cells below.
-			this.ColumnHeadingsPanel.Size = new Size(NumericTextBox.NumericTextBoxSize.Width* ColumnCount,18);
+			this.ColumnHeadingsPanel.Size = new Size(NumericTextBox.NumericTextBoxSize.Width* ColumnCount,ColumnLabel.ColumnLabelSize.Height);
 
 			for(int i=0; i < ColumnCount; i++)
 			{
@@ -104,7 +104,7 @@ namespace ZaltaLix.Biostatistics.WindowsForms
 				this.pnlRowNumbers.Controls.RemoveAt(0);
 				c.Dispose();
 			}
-			this.pnlRowNumbers.Size = new Size(37, NumericTextBox.NumericTextBoxSize.Height * RowCount);
+			this.pnlRowNumbers.Size = new Size(RowLabel.RowLabelSize.Width, NumericTextBox.NumericTextBoxSize.Height * RowCount);
 
 			for(int i=0; i < RowCount; i++)
 			{		

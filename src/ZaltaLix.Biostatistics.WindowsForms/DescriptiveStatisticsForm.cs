@@ -32,10 +32,10 @@ namespace ZaltaLix.Biostatistics.WindowsForms
 		/// </summary>
 		protected override void Spreadsheet_Load(object sender, EventArgs e)
 		{
-			pnlColumnHeadings.Size = new Size(NumericTextBox.NumericTextBoxSize.Width * ColumnCount, 18);
+			pnlColumnHeadings.Size = new Size(NumericTextBox.NumericTextBoxSize.Width * ColumnCount, ColumnLabel.ColumnLabelSize.Height);
 			for (int i = 0; i < ColumnCount; i++)
 				pnlColumnHeadings.Controls.Add(new ColumnLabel((i + 1).ToString(), i * NumericTextBox.NumericTextBoxSize.Width, 0));
-			pnlRowNumbers.Size = new Size(37, NumericTextBox.NumericTextBoxSize.Height * RowCount);
+			pnlRowNumbers.Size = new Size(RowLabel.RowLabelSize.Width, NumericTextBox.NumericTextBoxSize.Height * RowCount);
 			for (int i = 0; i < RowCount; i++)
 				pnlRowNumbers.Controls.Add(new RowLabel((i + 1).ToString(), 0, i * NumericTextBox.NumericTextBoxSize.Height));
 			AddRealTextBox(0, 0);

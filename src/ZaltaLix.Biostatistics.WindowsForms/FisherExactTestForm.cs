@@ -20,7 +20,7 @@ namespace ZaltaLix.Biostatistics.WindowsForms
             System.Drawing.Size size = base.Size;
             // Enlarges the small 2x2 form by half in each direction. For example, 200x100 becomes
             // 300x150.
-            base.Size = new System.Drawing.Size(System.Convert.ToInt32((double) (1.5 * size.Width)), System.Convert.ToInt32((double) (1.5 * size.Height)));
+            base.Size = new System.Drawing.Size(System.Convert.ToInt32(1.5 * size.Width), System.Convert.ToInt32(1.5 * size.Height));
         }
 
         protected override void calculate_Click(object sender, EventArgs e)

@@ -57,8 +57,8 @@ namespace ZaltaLix.Biostatistics.WindowsForms
 
 			// Size the form and spreadsheet.
 			this.Location = new System.Drawing.Point(0, 0);
-			pnlColumnHeadings.Size = new System.Drawing.Size(NumericTextBox.NumericTextBoxSize.Width * this.ColumnCount, 18);
-			pnlRowNumbers.Size = new System.Drawing.Size(37, NumericTextBox.NumericTextBoxSize.Height * this.RowCount);
+			pnlColumnHeadings.Size = new System.Drawing.Size(NumericTextBox.NumericTextBoxSize.Width * this.ColumnCount, ColumnLabel.ColumnLabelSize.Height);
+			pnlRowNumbers.Size = new System.Drawing.Size(RowLabel.RowLabelSize.Width, NumericTextBox.NumericTextBoxSize.Height * this.RowCount);
 		
 			// Add controls to the form.
 			for (int i = 0; i < this.ColumnCount; ++i) 

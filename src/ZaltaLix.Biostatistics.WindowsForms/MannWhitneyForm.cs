@@ -95,13 +95,13 @@ namespace ZaltaLix.Biostatistics.WindowsForms
 			pnlTextBoxes.SuspendLayout();
 
 			// Size the form and spreadsheet.
-			pnlColumnHeadings.Size = new System.Drawing.Size(NumericTextBox.NumericTextBoxSize.Width * this.ColumnCount, 18);
+			pnlColumnHeadings.Size = new System.Drawing.Size(NumericTextBox.NumericTextBoxSize.Width * this.ColumnCount, ColumnLabel.ColumnLabelSize.Height);
 			// Add controls to the form.
 			for (int i = 0; i < this.ColumnCount; ++i) 
 			{
 				pnlColumnHeadings.Controls.Add(new ColumnLabel("Group " + (i + 1).ToString(), i * NumericTextBox.NumericTextBoxSize.Width, 0));
 			}
-			pnlRowNumbers.Size = new System.Drawing.Size(37, NumericTextBox.NumericTextBoxSize.Height * this.RowCount);
+			pnlRowNumbers.Size = new System.Drawing.Size(RowLabel.RowLabelSize.Width, NumericTextBox.NumericTextBoxSize.Height * this.RowCount);
 			for (int i = 0; i < this.RowCount; ++i) 
 			{
 				pnlRowNumbers.Controls.Add(new RowLabel("" + (i+1), 0, i * NumericTextBox.NumericTextBoxSize.Height));

@@ -43,14 +43,14 @@ namespace ZaltaLix.Biostatistics.WindowsForms
             }
             // Pt goes through Convert.ToDecimal so that the N4 format applies the same way
             // whatever numeric type pT returns.
-            this.textBox.Text = this.textBox.Text + string.Format("{0,25}{1,10:N4}\n\n", "Pt:  ", System.Convert.ToDecimal((object) this.mannWhitneyGroupsCollection.pT()));
+            this.textBox.Text = this.textBox.Text + string.Format("{0,25}{1,10:N4}\n\n", "Pt:  ", System.Convert.ToDecimal(this.mannWhitneyGroupsCollection.pT()));
             if (this.mannWhitneyGroupsCollection.ZtUncorrected().HasValue)
             {
                 this.textBox.Text = this.textBox.Text + string.Format("{0,25}{1,10:N4}\n", "Zt (uncorrected):  ", this.mannWhitneyGroupsCollection.ZtUncorrected());
             }
             if (this.mannWhitneyGroupsCollection.pTUncorrected().HasValue)
             {
-                this.textBox.Text = this.textBox.Text + string.Format("{0,25}{1,10:N4}\n", "Pt (uncorrected):  ", System.Convert.ToDecimal((object) this.mannWhitneyGroupsCollection.pTUncorrected()));
+                this.textBox.Text = this.textBox.Text + string.Format("{0,25}{1,10:N4}\n", "Pt (uncorrected):  ", System.Convert.ToDecimal(this.mannWhitneyGroupsCollection.pTUncorrected()));
             }
         }
     }

@@ -88,18 +88,18 @@ namespace ZaltaLix.Biostatistics.WindowsForms
 				// calculation with no report, so one bad column blocks every group.
 				switch (G.GroupStatus())
 				{
-					case (Status) Status.EMPTY: 
+					case Status.EMPTY: 
 						continue;
 		
-					case (Status) Status.RETURN:
+					case Status.RETURN:
 						return;
 
-					case (Status) Status.SUCCESS:
+					case Status.SUCCESS:
 						gc.Add(G);
 						HasDataForGroups = true;
 						continue;	
 	
-					case (Status) Status.FAILURE:
+					case Status.FAILURE:
 						return;
 
 					default:
@@ -121,7 +121,7 @@ namespace ZaltaLix.Biostatistics.WindowsForms
 			// as GroupStatus does not change after construction.
 			foreach(Group Gp in gc)
 			{
-				if(Gp.GroupStatus() == (Status) Status.SUCCESS)
+				if(Gp.GroupStatus() == Status.SUCCESS)
 				++iControl;
 			}
 			// A single group cannot give between-group variance, so the report needs at least two.
@@ -141,7 +141,7 @@ namespace ZaltaLix.Biostatistics.WindowsForms
 		{
 			ColumnData d = new ColumnData();
 
-			d.SetColumnState((Status) Status.SUCCESS);
+			d.SetColumnState(Status.SUCCESS);
 
 			// The one-element case is tested first because it must show its message and stop the
 			// calculation, while an empty column is only skipped.
@@ -149,7 +149,7 @@ namespace ZaltaLix.Biostatistics.WindowsForms
 			{
 				MessageBox.Show("Group " + (iColumn + 1) + " contains fewer than 2 elements.",
 					"Insufficient Data", MessageBoxButtons.OK, MessageBoxIcon.Error);
-				d.SetColumnState((Status) Status.RETURN);
+				d.SetColumnState(Status.RETURN);
 				d.SetIsValid(false);
 
 				return d;
@@ -158,7 +158,7 @@ namespace ZaltaLix.Biostatistics.WindowsForms
 			// A column with no values stays valid but is marked EMPTY, so calculate_Click ignores
 			// it rather than failing.
 			if(lstTextBoxes.Length == 0)
-				d.SetColumnState((Status)Status.EMPTY);
+				d.SetColumnState(Status.EMPTY);
 
 			d.SetIsValid(true);
 			return d;

@@ -17,7 +17,7 @@ namespace ZaltaLix.Biostatistics.WindowsForms
         {
             this.InitializeComponent();
             this.Text = "Repeated Measure ANOVA Dimensions";
-            this.tbRows.Size = new Size(0x20, 0x17);
+            this.tbRows.Size = new Size(32, 23);
         }
 
         private void RepeatedMeasuresANOVADimensionsForm_Load(object sender, EventArgs e)

@@ -46,11 +46,11 @@ namespace ZaltaLix.Biostatistics.WindowsForms
 			this.pnlTextBoxes.SuspendLayout();
 
 			// Heading widths match cell widths so each heading sits over its column.
-			this.pnlColumnHeadings.Size = new System.Drawing.Size(NumericTextBox.NumericTextBoxSize.Width * this.ColumnCount, 18);
+			this.pnlColumnHeadings.Size = new System.Drawing.Size(NumericTextBox.NumericTextBoxSize.Width * this.ColumnCount, ColumnLabel.ColumnLabelSize.Height);
 			this.pnlColumnHeadings.Controls.Add(new ColumnLabel("Before", 0, 0));
 			this.pnlColumnHeadings.Controls.Add(new ColumnLabel("After", NumericTextBox.NumericTextBoxSize.Width * 1, 0));
 
-			this.pnlRowNumbers.Size = new System.Drawing.Size(37, NumericTextBox.NumericTextBoxSize.Height * this.RowCount);
+			this.pnlRowNumbers.Size = new System.Drawing.Size(RowLabel.RowLabelSize.Width, NumericTextBox.NumericTextBoxSize.Height * this.RowCount);
 			for (int x = 0; x < this.RowCount; x++)
 			{
 				this.pnlRowNumbers.Controls.Add(new RowLabel((x + 1).ToString(), 0, x * NumericTextBox.NumericTextBoxSize.Height));
