@@ -13,10 +13,10 @@ namespace ZaltaLix.Biostatistics
         public decimal Alpha;
 
 
-        public ChiAlpha(decimal decX, decimal decY)
+        public ChiAlpha(decimal decChi, decimal decAlpha)
         {
-            Chi = decX;
-            Alpha = decY;
+            Chi = decChi;
+            Alpha = decAlpha;
         }
     }
 }

@@ -101,22 +101,22 @@ namespace ZaltaLix.Biostatistics
         {
             // Marginal totals for each column.
             for (int j = 0; j < this.iColumns; j++) {
-                int rowTotal = 0;
+                int columnTotal = 0;
 
                 for (int i = 0; i < this.iRows; i++) {
-                    rowTotal += this.outcomesArray[j, i].iObserved;
+                    columnTotal += this.outcomesArray[j, i].iObserved;
                 }
-                this.outcomesArray[j, this.iRows].iObserved = rowTotal;
+                this.outcomesArray[j, this.iRows].iObserved = columnTotal;
             }
 
             // Marginal totals for each row.
             for (int k = 0; k < this.iRows; k++) {
-                int columnTotal = 0;
+                int rowTotal = 0;
 
                 for (int i = 0; i < this.iColumns; i++) {
-                    columnTotal += this.outcomesArray[i, k].iObserved;
+                    rowTotal += this.outcomesArray[i, k].iObserved;
                 }
-                this.outcomesArray[this.iColumns, k].iObserved = columnTotal;
+                this.outcomesArray[this.iColumns, k].iObserved = rowTotal;
             }
 
             // The grand total.
@@ -127,9 +127,9 @@ namespace ZaltaLix.Biostatistics
             this.outcomesArray[this.iColumns, this.iRows].iObserved = grandTotal;
 
             // Yates' correction only for 2 * 2 table.
-            decimal yates = new decimal(0, 0, 0, false, 1);
+            decimal yates = 0.0M;
             if (this.iColumns == 2 && this.iRows == 2)
-                yates = new decimal(5, 0, 0, false, 1);
+                yates = 0.5M;
 
             for (int j = 0; j < this.iColumns; j++) {
                 for (int k = 0; k < this.iRows; k++) {
@@ -150,14 +150,14 @@ namespace ZaltaLix.Biostatistics
                 }
             }
 
-            decimal decChiSq = new decimal(0, 0, 0, false, 1);
+            decimal decChiSq = 0.0M;
 
             for (int j = 0; j < this.iColumns; j++) {
                 for (int k = 0; k < this.iRows; k++) {
                     // Cells with an expected count of 0 are skipped so the sum never divides by
                     // zero.
                     if (this.outcomesArray[j, k].decExpected !=
-                        new decimal(0, 0, 0, false, 1))
+                        0.0M)
                         decChiSq += this.outcomesArray[j, k].decDifferenceSquared /
                             this.outcomesArray[j, k].decExpected;
                 }

@@ -161,10 +161,10 @@ namespace ZaltaLix.Biostatistics
                 sumG_all += g[i];
             }
 
-            decimal firstDenominatorTerm = (sumG_all * sumG_all) / k();
+            decimal sumG_allSquareOverK = (sumG_all * sumG_all) / k();
 
             // Numerator: (k-1)(sum of G squared - (sum of G) squared / k).
-            decimal firstDenominator = (k() - 1) * (sumG_Square - firstDenominatorTerm);
+            decimal numerator = (k() - 1) * (sumG_Square - sumG_allSquareOverK);
 
             decimal sumB_all = 0.0m;
 
@@ -180,16 +180,15 @@ namespace ZaltaLix.Biostatistics
                 sumB_Square += b [n] * b [n];
             }
 
-            // Despite its name, this holds the sum of B squared divided by k.
-            decimal nTimesKMinus1 = sumB_Square / k();
+            decimal sumB_SquareOverK = sumB_Square / k();
 
             // Denominator: sum of B - sum of B squared / k. It is zero when every row is all 0 or
             // all 1, and then the division below throws DivideByZeroException.
-            decimal secondDenominator = sumB_all - nTimesKMinus1;
+            decimal denominator = sumB_all - sumB_SquareOverK;
 
             // For example, k=3 with G={4,2,1} and B summing to 7 with sum of B squared 19 gives
             // 2*(21-49/3)/(7-19/3), about 14.
-            decimal Q = firstDenominator / secondDenominator;
+            decimal Q = numerator / denominator;
 
             return Q;
         }

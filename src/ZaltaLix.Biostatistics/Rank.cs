@@ -13,10 +13,10 @@ namespace ZaltaLix.Biostatistics
         public decimal decValue;
         public decimal decRank;
 
-        public Rank(int iGrp, decimal decA, decimal decRnk)
+        public Rank(int iGrp, decimal decVal, decimal decRnk)
         {
             this.iGroup = iGrp;
-            this.decValue = decA;
+            this.decValue = decVal;
             this.decRank = decRnk;
         }
 
@@ -33,24 +33,20 @@ namespace ZaltaLix.Biostatistics
             List<decimal> lstValues = new List<decimal>();
 
             foreach (Rank rnk in lstRanks) {
-                Rank rankA = rnk;
-
                 // Collects distinct values first so each tie group is processed once. The scans
                 // make this quadratic in list size.
-                if (!lstValues.Contains(rankA.decValue))
-                    lstValues.Add(rankA.decValue);
+                if (!lstValues.Contains(rnk.decValue))
+                    lstValues.Add(rnk.decValue);
             }
 
             foreach (decimal decValue in lstValues) {
                 int iNumEquallyRanked = 0;
-                decimal decTotalTies = new decimal(0);
+                decimal decTotalTies = 0M;
 
                 foreach (Rank rnk in lstRanks) {
-                    Rank rankB = rnk;
-
-                    if (rankB.decValue == decValue) {
+                    if (rnk.decValue == decValue) {
                         iNumEquallyRanked++;
-                        decTotalTies += rankB.decRank;
+                        decTotalTies += rnk.decRank;
                     }
                 }
 

@@ -239,15 +239,15 @@ namespace ZaltaLix.Biostatistics
         /// </summary>
         public decimal StandardErrorOfLogOfRelativeRisk()
         {
-            decimal decResult = new decimal(0, 0, 0, false, 1);
+            decimal decResult = 0.0M;
             try {
-                decimal dec1A = (decimal)this.A() / (decimal)(this.A() + this.B());
-                decimal decNMinusXOverNPrime = new decimal(10, 0, 0, false, 1) - dec1A;
-                decimal dec1ADividedByN = decNMinusXOverNPrime / (decimal)this.A();
-                decimal dec2A = (decimal)this.C() / (decimal)(this.C() + this.D());
-                decimal decNMinusXOverNPrimeAgain = new decimal(10, 0, 0, false, 1) - dec2A;
-                decimal dec2ADividedByN = decNMinusXOverNPrimeAgain / (decimal)this.C();
-                decimal decSumOfEq = dec1ADividedByN + dec2ADividedByN;
+                decimal decP1 = (decimal)this.A() / (decimal)(this.A() + this.B());
+                decimal decOneMinusP1 = 1.0M - decP1;
+                decimal decOneMinusP1OverA = decOneMinusP1 / (decimal)this.A();
+                decimal decP2 = (decimal)this.C() / (decimal)(this.C() + this.D());
+                decimal decOneMinusP2 = 1.0M - decP2;
+                decimal decOneMinusP2OverC = decOneMinusP2 / (decimal)this.C();
+                decimal decSumOfEq = decOneMinusP1OverA + decOneMinusP2OverC;
 
                 decResult = DecMath.Sqrt(decSumOfEq);
             }
