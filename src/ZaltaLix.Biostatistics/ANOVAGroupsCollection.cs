@@ -284,7 +284,7 @@ namespace ZaltaLix.Biostatistics
         /// </summary>
         public decimal SumOfSquaredDeviatesWithinGroups()
         {
-            decimal sum = new decimal(0);
+            decimal sum = 0M;
 
             foreach (Group group in this.groupsArray)
             {

@@ -100,7 +100,7 @@ namespace ZaltaLix.Biostatistics
         {
             decimal decResVarY;
             try {
-                decResVarY = this.SumOfSquaredResiduals() / (decimal)this.N();
+                decResVarY = this.SumOfSquaredResiduals() / this.N();
             }
             catch (Exception exc) {
                 throw (new BiostatisticsException(exc.Source + ": " + exc.Message, exc));
@@ -152,7 +152,7 @@ namespace ZaltaLix.Biostatistics
             decimal decStdErrInt;
             try {
                 decStdErrInt = this.StandardErrorOfEstimate() *
-                DecMath.Sqrt(new decimal(10, 0, 0, false, 1) / this.N() +
+                DecMath.Sqrt(1.0M / this.N() +
                 this.groupsArray[0].Sum() / this.N() * (this.groupsArray[0].Sum() / this.N()) /
                 this.groupsArray[0].SumOfSquaredDeviates());
             }
@@ -184,7 +184,7 @@ namespace ZaltaLix.Biostatistics
             try {
                 Group grpX = this.groupsArray[0];
                 Group grpY = this.groupsArray[1];
-                decimal decTot = new decimal(0, 0, 0, false, 1);
+                decimal decTot = 0.0M;
 
                 for (int i = 0; i < grpX.n(); i++) decTot += grpX[i] * grpY[i];
 
@@ -202,12 +202,12 @@ namespace ZaltaLix.Biostatistics
         }
 
         /// <summary>
-        /// SS residual = SSy(1 - r²). The constant is 1.0 written with scale 1.
+        /// SS residual = SSy(1 - r²).
         /// </summary>
         public decimal SumOfSquaredResiduals()
         {
             return this.groupsArray[1].SumOfSquaredDeviates() *
-                (new decimal(10, 0, 0, false, 1) - this.CoefficientOfDetermination());
+                (1.0M - this.CoefficientOfDetermination());
         }
 
         public decimal SSResidual()
@@ -221,8 +221,8 @@ namespace ZaltaLix.Biostatistics
         /// </summary>
         public decimal t()
         {
-            if (this.StandardErrorOfSlope() == (decimal)0) {
-                return new decimal(-1, -1, -1, false, 0);
+            if (this.StandardErrorOfSlope() == 0) {
+                return decimal.MaxValue;
             }
             return this.Slope() / this.StandardErrorOfSlope();
         }

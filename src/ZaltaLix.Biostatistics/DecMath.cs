@@ -15,7 +15,7 @@ namespace ZaltaLix.Biostatistics
         public const decimal e = 2.71828182845904523536028747m;
 
         public static decimal Abs(decimal value) {
-            if (value < (decimal)0)
+            if (value < 0)
                 return -1 * value;
             return value;
         }
@@ -37,7 +37,7 @@ namespace ZaltaLix.Biostatistics
             if (value == 0)
                 return 1;
 
-            double factorial = (double)value;
+            double factorial = value;
 
             for (int i = value - 1; i > 0; i--)
                 factorial *= i;
@@ -126,15 +126,15 @@ namespace ZaltaLix.Biostatistics
         /// </summary>
         public static decimal Sqrt(decimal value)
         {
-            if (value == (decimal)1) return (decimal)1;
-            if (value == (decimal)0) return (decimal)0;
-            if (value < (decimal)0)
+            if (value == 1) return 1;
+            if (value == 0) return 0;
+            if (value < 0)
                 throw (new ArgumentException("Argument to Sqrt method must be greater than " +
                     "or equal to 0."));
 
             // The double estimate seeds the refinement, which then narrows it to decimal
             // precision.
-            decimal decNextGuess = (decimal)(double)Math.Sqrt((double)value);
+            decimal decNextGuess = (decimal)Math.Sqrt((double)value);
             decimal decHighEnd, decLowEnd;
 
             // For values above 1 the root lies between 1 and the value. For values below 1 it lies
@@ -167,7 +167,7 @@ namespace ZaltaLix.Biostatistics
 
                 // The first pass replaces the double seed with a midpoint of the current bracket,
                 // so later steps rely only on the bracket.
-                decNextGuess = (decLowEnd + decHighEnd) / (decimal)2;
+                decNextGuess = (decLowEnd + decHighEnd) / 2;
             }
             return decNextGuess;
         }
@@ -179,10 +179,10 @@ namespace ZaltaLix.Biostatistics
         public static decimal KahanSum(decimal[] values)
         {
             if (values.Length == 0)
-                return (decimal)0;
+                return 0;
 
             decimal subTotal = values[0];
-            decimal correction = (decimal)0;
+            decimal correction = 0;
 
             for (int i = 1; i < values.Length; i++) {
                 decimal adjustedValue = values[i] - correction;

@@ -126,7 +126,7 @@ namespace ZaltaLix.Biostatistics
             // statistic is unchanged (4 in the example above).
             decimal decPartialDenominator = (decimal)(N() * k() * (k() * k() - 1));
             decimal decQuotient = decTauSum / decPartialDenominator;
-            decimal decTieAdjustment = ((decimal)1) - decQuotient;
+            decimal decTieAdjustment = 1M - decQuotient;
             dResult = decNonAdjustedStatistic/decTieAdjustment;
 
             return dResult;

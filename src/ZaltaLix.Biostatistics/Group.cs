@@ -212,14 +212,14 @@ namespace ZaltaLix.Biostatistics
                 else if (type == typeof(double)) dataList.Add(new decimal((double)item));
                 else if (type == typeof(float)) dataList.Add(new decimal((float)item));
                 else if (type == typeof(int)) dataList.Add(new decimal((int)item));
-                else if (type == typeof(short)) dataList.Add(new decimal((int)(short)item));
-                else if (type == typeof(ushort)) dataList.Add(new decimal((int)(ushort)item));
+                else if (type == typeof(short)) dataList.Add(new decimal((short)item));
+                else if (type == typeof(ushort)) dataList.Add(new decimal((ushort)item));
                 else if (type == typeof(int[])) dataList.Add(new decimal((int[])item));
                 else if (type == typeof(long)) dataList.Add(new decimal((long)item));
                 else if (type == typeof(uint)) dataList.Add(new decimal((uint)item));
                 else if (type == typeof(ulong)) dataList.Add(new decimal((ulong)item));
-                else if (type == typeof(byte)) dataList.Add(new decimal((int)(byte)item));
-                else if (type == typeof(sbyte)) dataList.Add(new decimal((int)(sbyte)item));
+                else if (type == typeof(byte)) dataList.Add(new decimal((byte)item));
+                else if (type == typeof(sbyte)) dataList.Add(new decimal((sbyte)item));
                 else
                 {
                     throw new BiostatisticsException("Item to be added to Group cannot be converted to a Decimal.");
@@ -264,14 +264,14 @@ namespace ZaltaLix.Biostatistics
                     else if (type == typeof(double)) sourceDecimalCollection.Add(new decimal((double)item));
                     else if (type == typeof(float)) sourceDecimalCollection.Add(new decimal((float)item));
                     else if (type == typeof(int)) sourceDecimalCollection.Add(new decimal((int)item));
-                    else if (type == typeof(short)) sourceDecimalCollection.Add(new decimal((int)(short)item));
-                    else if (type == typeof(ushort)) sourceDecimalCollection.Add(new decimal((int)(ushort)item));
+                    else if (type == typeof(short)) sourceDecimalCollection.Add(new decimal((short)item));
+                    else if (type == typeof(ushort)) sourceDecimalCollection.Add(new decimal((ushort)item));
                     else if (type == typeof(int[])) sourceDecimalCollection.Add(new decimal((int[])item));
                     else if (type == typeof(long)) sourceDecimalCollection.Add(new decimal((long)item));
                     else if (type == typeof(uint)) sourceDecimalCollection.Add(new decimal((uint)item));
                     else if (type == typeof(ulong)) sourceDecimalCollection.Add(new decimal((ulong)item));
-                    else if (type == typeof(byte)) sourceDecimalCollection.Add(new decimal((int)(byte)item));
-                    else if (type == typeof(sbyte)) sourceDecimalCollection.Add(new decimal((int)(sbyte)item));
+                    else if (type == typeof(byte)) sourceDecimalCollection.Add(new decimal((byte)item));
+                    else if (type == typeof(sbyte)) sourceDecimalCollection.Add(new decimal((sbyte)item));
                     else
                     {
                         throw new BiostatisticsException("Parameter sourceCollection contains an element that cannot be converted to a Decimal.");
@@ -643,7 +643,7 @@ namespace ZaltaLix.Biostatistics
 
             // For an even count the median is the mean of the two middle elements; for example,
             // [1,2,3,4] gives (3+2)/2 = 2.5.
-            return (sortedCollection[n() / 2] + sortedCollection[n() / 2 - 1]) / new decimal(2);
+            return (sortedCollection[n() / 2] + sortedCollection[n() / 2 - 1]) / 2M;
         }
 
 
@@ -746,7 +746,7 @@ namespace ZaltaLix.Biostatistics
         public decimal Sum()
         {
             // An empty Group sums to zero instead of throwing, unlike Mean.
-            if (this.n() == 0) return new decimal(0);
+            if (this.n() == 0) return 0M;
 
             // Kahan summation algorithm
 
@@ -754,7 +754,7 @@ namespace ZaltaLix.Biostatistics
 
             // compensation carries the low-order part lost in the last addition, and it is
             // subtracted from the next element.
-            decimal compensation = new decimal(0), adjusted, newSum;
+            decimal compensation = 0M, adjusted, newSum;
 
             for (int i = 1; i < this.n(); i++)
             {
@@ -792,7 +792,7 @@ namespace ZaltaLix.Biostatistics
         /// </summary>
         public decimal SumOfSquares()
         {
-            decimal sum = new decimal(0);
+            decimal sum = 0M;
 
             // Unlike Sum, this uses no compensation, and it throws OverflowException when a square
             // exceeds the decimal range.

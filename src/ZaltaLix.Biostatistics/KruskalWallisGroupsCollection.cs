@@ -108,7 +108,7 @@ namespace ZaltaLix.Biostatistics
             {
             foreach (decimal element in groupsArray[i]) 
                {
-               data.Add(new Rank(i, element, (decimal) 0));
+               data.Add(new Rank(i, element, 0));
                }
             }
 
@@ -134,25 +134,25 @@ namespace ZaltaLix.Biostatistics
          R = new decimal[k()];
          // set each group's rank sum
          for (int i = 0; i < k(); i++)
-            R[i] = (decimal)0.0;
+            R[i] = 0M;
          // for each rank belonging to group
          foreach (Rank r in data)
             R[r.iGroup] = R[r.iGroup] + r.decRank;
 
-         decimal decTemp = (decimal)0.0;
+         decimal decTemp = 0M;
          // Sum of R squared over n per group. Example: ranks 1,2,3 and 4,5,6 give 36/3 + 225/3 =
          // 87.
          for (int i = 0; i < k(); i++)
             decTemp = decTemp + R[i] * R[i] / groupsArray[i].n();
 
-         decimal decFirstFactor = (decimal)12.0 / (decimal)(N() * (N() + (int)1));
+         decimal decFirstFactor = 12M / (N() * (N() + 1));
          // H = 12/(N(N+1)) * sum - 3(N+1). With N = 6 and the example sum of 87, this is 12*87/42
          // - 21, about 3.857.
-         decH = decFirstFactor * decTemp - (decimal)3.0 * (N() + 1);
+         decH = decFirstFactor * decTemp - 3M * (N() + 1);
 
          // The tie counts are divided by N cubed minus N, which is 210 for N = 6.
          decimal decCountsOfTies = (decimal)iSumCountsOfTies / (decimal)(N()*N()*N() - N()) ;
-         decCorrection = (decimal)1.0 - decCountsOfTies;
+         decCorrection = 1M - decCountsOfTies;
          // Dividing by the correction makes Hc at least H whenever there are ties. If the
          // correction is zero, decimal division throws DivideByZeroException.
          decHc = decH / decCorrection;

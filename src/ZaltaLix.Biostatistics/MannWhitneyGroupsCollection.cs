@@ -229,7 +229,7 @@ namespace ZaltaLix.Biostatistics
 				}
 			// U = n1·n2 + n1(n1+1)/2 − R1. With n1=3, n2=4 and R1=10, U = 12 + 6 − 10 = 8.
 			decU = (decimal)(groupsArray[0].n() * groupsArray[1].n());
-			decU += (decimal)(groupsArray[0].n() * (groupsArray[0].n() + 1))/(decimal)2;
+			decU += (decimal)(groupsArray[0].n() * (groupsArray[0].n() + 1))/2M;
 			decU -= decR1;
 			// U and n1·n2 − U always add up to n1·n2. After the swap, decU holds the larger of the
 			// two, so U() returns the larger value and UPrime() the smaller.
@@ -258,24 +258,24 @@ namespace ZaltaLix.Biostatistics
 			int iNMax = lstRankMax.Count();
 			int iNmin = lstRankMin.Count();
 
-			decT = (decimal)0;
+			decT = 0M;
 			foreach (Rank rank in lstRankMin)
 				decT += rank.decRank;
 
 			iN = iNmin + iNMax;
 			// Expected T = nMin(N+1)/2 and untied variance = nMin·nMax(N+1)/12. With nMin=3,
 			// nMax=4 and N=7, these are 12 and 8.
-			decimal decExpt = (decimal)(iNmin * (iN + 1))/(decimal)(2.0);
-			decimal decVART = (decimal)(iNmin * iNMax * (iN + 1)) / (decimal)(12.0);
+			decimal decExpt = (decimal)(iNmin * (iN + 1))/2M;
+			decimal decVART = (decimal)(iNmin * iNMax * (iN + 1)) / 12M;
 			// Tie correction: the count returned by Rank.AdjustTies is scaled by nMin·nMax /
 			// (12·N·(N−1)) and subtracted from the untied variance.
-			decVART -= (decimal)(iNmin * iNMax * iCountTies) / ((decimal)(12.0) * (decimal)(N()) * (decimal)(N() - 1));
+			decVART -= (decimal)(iNmin * iNMax * iCountTies) / (12M * N() * (N() - 1));
 			decVART = DecMath.Sqrt(decVART);
 			decSDt = decVART;
 
 			// The corrected z subtracts 0.5 from |T − E(T)|, so it is never negative. The
 			// uncorrected z keeps the sign of T − E(T).
-			decZt = (DecMath.Abs((decimal)decT - decExpt) - (decimal).5) / (decimal)decSDt;
+			decZt = (DecMath.Abs((decimal)decT - decExpt) - 0.5M) / (decimal)decSDt;
 			decZtUncorrected = ((decimal)decT - decExpt) / (decimal)decSDt;
 			decPt = Distributions.ProbabilityZ((decimal)decZt);
 			decPtUncorrected = Distributions.ProbabilityZ((decimal)decZtUncorrected);

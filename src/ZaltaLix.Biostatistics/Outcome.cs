@@ -16,8 +16,8 @@ namespace ZaltaLix.Biostatistics
         public Outcome(int observed, int expected)
         {
             this.iObserved = observed;
-            this.decExpected = (decimal)expected;
-            this.decDifferenceSquared = new decimal(0, 0, 0, false, 1);
+            this.decExpected = expected;
+            this.decDifferenceSquared = 0.0M;
         }
     }
 }

@@ -159,7 +159,7 @@ namespace ZaltaLix.Biostatistics
 
         public decimal SumOfDifferences()
         {
-            decimal decSumDif = new decimal(0, 0, 0, false, 1);
+            decimal decSumDif = 0.0M;
             foreach (decimal dec in (IEnumerable)this.grpDifferences)
                 decSumDif += dec;
             return decSumDif;

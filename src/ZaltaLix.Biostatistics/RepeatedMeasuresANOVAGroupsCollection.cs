@@ -96,7 +96,7 @@ namespace ZaltaLix.Biostatistics
             Group totSquares = new Group();
 
             for (int i = 0; i < this.N; i++) {
-                decimal temp = new decimal(0, 0, 0, false, 1);
+                decimal temp = 0.0M;
 
                 for (int j = 0; j < this.k(); j++) {
                     // Subject i's total across all k conditions. This relies on every group
@@ -107,7 +107,7 @@ namespace ZaltaLix.Biostatistics
                 totSquares.Add(temp * temp);
             }
 
-            decimal decSumOfTotSquares = new decimal(0, 0, 0, false, 1);
+            decimal decSumOfTotSquares = 0.0M;
             for (int i = 0; i < this.N; i++)
                 decSumOfTotSquares += totSquares[i];
 
