@@ -160,7 +160,7 @@ namespace ZaltaLix.Biostatistics
         public decimal SumOfDifferences()
         {
             decimal decSumDif = 0.0M;
-            foreach (decimal dec in (IEnumerable)this.grpDifferences)
+            foreach (decimal dec in this.grpDifferences)
                 decSumDif += dec;
             return decSumDif;
         }
