@@ -16,7 +16,7 @@ namespace ZaltaLix.Biostatistics.WindowsForms
 		private Point ptPosition;
 		public static readonly Size NumericTextBoxSize = new Size(75,22);
 
-		private static readonly System.Drawing.Font pitbFont = 
+		private static readonly System.Drawing.Font numericTextBoxFont = 
 			new System.Drawing.Font("Courier New", 9.75F, FontStyle.Regular, GraphicsUnit.Point, (System.Byte)(0));
 
 		protected KeyDownHandlerDelegate delKeyDownHandler;
@@ -27,7 +27,7 @@ namespace ZaltaLix.Biostatistics.WindowsForms
 			// form is left to the caller.
 			ptPosition = new Point(iPositionX, iPositionY);
 			BorderStyle = BorderStyle.FixedSingle;
-			Font = pitbFont;
+			Font = numericTextBoxFont;
 			Size = NumericTextBoxSize;
 			TextAlign = HorizontalAlignment.Left;
 		}
